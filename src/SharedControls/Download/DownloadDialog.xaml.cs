@@ -1,0 +1,200 @@
+using System;
+using System.Windows;
+using System.Net;
+using System.ComponentModel;
+using System.IO;
+using System.IO.Compression;
+using System.Windows.Media;
+
+namespace TuningLibrary.BL.SharedControls.Download
+{
+    public partial class DownloadDialog : Window
+    {
+        #region Fields
+
+        public SolidColorBrush ProgressBarColor;
+
+        string DownloadFileURL;
+        string DownloadApplicaitonName;
+        string RequiredApplicationDir;
+        string FileName;
+
+        #endregion
+
+        #region Properties
+
+        public SolidColorBrush Color
+        {
+            get 
+            {
+                return ProgressBarColor;
+            }
+        }
+        #endregion
+
+        #region Constructor
+
+        public DownloadDialog(string downloadFileURL, string downloadApplicaitonName,string requiredApplicationDir, string fileName, SolidColorBrush progressbarColor)
+        {
+            try
+            {
+                InitializeComponent();
+                ProgressBarColor = progressbarColor;
+
+                FileName = fileName;
+                DownloadFileURL = downloadFileURL;
+                DownloadApplicaitonName = downloadApplicaitonName;
+                RequiredApplicationDir = requiredApplicationDir;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.ToString());
+            }
+        }
+
+        #endregion
+
+        #region Events
+        private void client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
+        {
+            try
+            {
+                Dispatcher.Invoke((new Action(() =>
+                    {
+                        double bytesIn = double.Parse(e.BytesReceived.ToString());
+                        double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
+                        double percentage = bytesIn / totalBytes * 100;
+                        sizeLabel.Content = "Downloaded " + (Convert.ToDouble(Convert.ToDouble(e.BytesReceived) / Convert.ToDouble(1048576))).ToString("N2") + "mb of " + (Convert.ToDouble(Convert.ToDouble(e.TotalBytesToReceive) / Convert.ToDouble(1048576))).ToString("N2") + "mb";
+                        statusLabel.Content = "Downloading (" + percentage.ToString("N0") + "%)";
+                        downloadProgressBar.Value = percentage;
+                    }
+                    )));
+            }
+            catch (Exception ex)
+            {
+                this.Dispatcher.Invoke((Action)(() =>
+                    {
+                        MessageBox.Show(ex.ToString());
+                    }));
+            }
+        }
+
+        private void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
+        {
+            try
+            {
+                statusLabel.Dispatcher.Invoke((Action)(() => { statusLabel.Content = "Extracting content..."; }));
+
+                var currentDirExists = AppDomain.CurrentDomain.BaseDirectory.ToString();
+
+                if (this.RequiredApplicationDir != null)
+                {
+                    currentDirExists = Directory.GetParent(currentDirExists.Remove(currentDirExists.Length - 1, 1))?.ToString() + "\\" + this.RequiredApplicationDir;
+                }
+
+                using (var archive = System.IO.Compression.ZipFile.OpenRead(currentDirExists + "\\" + DownloadApplicaitonName))
+                {
+                    foreach (System.IO.Compression.ZipArchiveEntry entry in archive.Entries)
+                    {
+                        if (entry.FullName.Contains(".exe"))
+                        {
+                            if (File.Exists(currentDirExists + "\\" + entry.Name))
+                            {
+                                File.Delete(currentDirExists + "\\" + entry.Name);
+                            }
+                            entry.ExtractToFile(Path.Combine(currentDirExists, entry.Name));
+                        }
+                    }
+                }
+
+                statusLabel.Dispatcher.Invoke((Action)(() => { statusLabel.Content = "Finishing process..."; }));
+
+                if (File.Exists(currentDirExists + "\\" + DownloadApplicaitonName))
+                {
+                    File.Delete(currentDirExists + "\\" + DownloadApplicaitonName);
+                }
+
+                statusLabel.Dispatcher.Invoke((Action)(() => { statusLabel.Content = "Completed!"; }));
+
+                this.Dispatcher.Invoke((Action)(() =>
+                {
+                    MessageBox.Show("Download completed successfully." + Environment.NewLine + Environment.NewLine + currentDirExists + "\\" + DownloadApplicaitonName, "Completed", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    this.DialogResult = true;
+                    this.Close();
+                }));
+            }
+            catch (Exception ex)
+            {
+                this.Dispatcher.Invoke((Action)(() =>
+                {
+                    MessageBox.Show(ex.ToString());
+                }));
+            }
+        }
+        #endregion
+
+        #region Methods
+
+        void StartDownload()
+        {
+            try
+            {
+                fileNameLabel.Dispatcher.Invoke((Action)(() => { fileNameLabel.Content = FileName; }));
+                var currentDirExists = AppDomain.CurrentDomain.BaseDirectory.ToString();
+                if (this.RequiredApplicationDir != null)
+                {
+                    currentDirExists = Directory.GetParent(currentDirExists.Remove(currentDirExists.Length - 1, 1))?.ToString() + "\\" + RequiredApplicationDir;
+                    if (currentDirExists != null && currentDirExists != "" && !Directory.Exists(currentDirExists))
+                    {
+                        Directory.CreateDirectory(currentDirExists);
+                    }
+                }
+
+                if (File.Exists(currentDirExists + "\\" + DownloadApplicaitonName))
+                {
+                    File.Delete(currentDirExists + "\\" + DownloadApplicaitonName);
+                }
+
+                var client = new WebClient();
+                client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(client_DownloadProgressChanged);
+                client.DownloadFileCompleted += new AsyncCompletedEventHandler(client_DownloadFileCompleted);
+
+                if (this.RequiredApplicationDir != null)
+                {
+                    client.DownloadFileAsync(new Uri(DownloadFileURL), currentDirExists + "\\" + DownloadApplicaitonName);
+                }
+                else
+                {
+                    client.DownloadFileAsync(new Uri(DownloadFileURL), currentDirExists + DownloadApplicaitonName);
+                }
+            }
+            catch
+            {
+                this.Dispatcher.Invoke((Action)(() => 
+                    { 
+                        statusLabel.Content = "Failed to download!";
+                        MessageBox.Show("Download did not completed successfully. Please try connecting your device again or manually downloading the software from our website.", "Download failure", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                        this.Close();
+                    }));
+            }
+
+        }
+        #endregion
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                System.Threading.Tasks.Task.Factory.StartNew((Action)(() =>
+                {
+                    StartDownload();
+                }));
+            }
+            catch
+            {
+
+            }
+        }
+
+    }
+}
