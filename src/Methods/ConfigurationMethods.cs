@@ -10,7 +10,7 @@ namespace TuningLibrary.BL.Methods
     public static class ConfigurationMethods
     {
         private static readonly object settingsCacheLock = new object();
-        private static readonly string settingsFilePath = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+        private static readonly string settingsFilePath = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath;
         private static Dictionary<string, string> settingsCache = null;
         private static DateTime settingsFileLastWriteTimeUtc = DateTime.MinValue;
         private static long settingsFileLength = -1;

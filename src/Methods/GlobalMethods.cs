@@ -6,7 +6,6 @@ using System.IO;
 using Microsoft.Win32;
 using System.Windows.Controls;
 using System.Windows;
-using TuningLibrary.BL.Entities.MathLogic;
 using System.Windows.Media;
 using TuningLibrary.BL.Entities.DataLog;
 using TuningLibrary.BL.Entities.Hotkey;
