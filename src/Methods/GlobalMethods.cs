@@ -14,8 +14,8 @@ namespace TuningLibrary.BL.Methods
 {
     /// <summary>
     /// Helpers for the tagged text files, pin labels and hotkeys. Table bytes are stored as text
-    /// through Encoding.Default and must be read back with the same encoding so each character maps
-    /// back to the same byte.
+    /// through Encoding.Latin1, which maps every byte to one character and back, and are read back
+    /// with the same encoding so each character maps back to the same byte.
     /// </summary>
     public static class GlobalMethods
     {
@@ -34,13 +34,13 @@ namespace TuningLibrary.BL.Methods
                 // than the array passed in; ReadSetupDataFromFile does not add it back.
                 setupArr = setupArr.Skip(1).ToArray();
 
-                var wrtieText = "<product>" + Encoding.Default.GetString(productArr) + "</product>" + Environment.NewLine;
-                wrtieText = wrtieText + "<setup>" + Encoding.Default.GetString(setupArr) + "</setup>" + Environment.NewLine;
+                var wrtieText = "<product>" + Encoding.Latin1.GetString(productArr) + "</product>" + Environment.NewLine;
+                wrtieText = wrtieText + "<setup>" + Encoding.Latin1.GetString(setupArr) + "</setup>" + Environment.NewLine;
                 // Null or empty limits still write an empty limits tag, so ReadLimitDataFromFile
                 // finds both tags and returns an empty array rather than null.
                 if (limitArr != null && limitArr.Length > 0)
                 {
-                    wrtieText = wrtieText + "<limits>" + Encoding.Default.GetString(limitArr) + "</limits>" + Environment.NewLine;
+                    wrtieText = wrtieText + "<limits>" + Encoding.Latin1.GetString(limitArr) + "</limits>" + Environment.NewLine;
                 }
                 else
                 {
@@ -50,7 +50,7 @@ namespace TuningLibrary.BL.Methods
                 wrtieText = wrtieText + "<version>" + version + "</version>" + Environment.NewLine;
                 wrtieText = wrtieText + "<datetime>" + DateTime.Now.ToString("yyyyMMddHHssmm") + "</datetime>";
 
-                File.WriteAllText(dir + "//" + fileName, wrtieText, Encoding.Default);
+                File.WriteAllText(dir + "//" + fileName, wrtieText, Encoding.Latin1);
 
             }
             catch { }
@@ -62,7 +62,7 @@ namespace TuningLibrary.BL.Methods
             {
                 byte[] retVal = null;
 
-                string data = File.ReadAllText(filePath, Encoding.Default);
+                string data = File.ReadAllText(filePath, Encoding.Latin1);
 
                 // The value runs from the first opening tag to the last closing tag. A missing
                 // opening tag gives -1 + 9 = 8 as the start. A missing closing tag gives a
@@ -70,7 +70,7 @@ namespace TuningLibrary.BL.Methods
                 int indexOfValue = data.IndexOf("<product>") + "<product>".Length;
                 int indexOfValueEnd = data.LastIndexOf("</product>");
 
-                retVal = Encoding.Default.GetBytes(data.Substring(indexOfValue, (indexOfValueEnd - indexOfValue)));
+                retVal = Encoding.Latin1.GetBytes(data.Substring(indexOfValue, (indexOfValueEnd - indexOfValue)));
 
                 return retVal;
 
@@ -84,14 +84,14 @@ namespace TuningLibrary.BL.Methods
             {
                 byte[] retVal = null;
 
-                string data = File.ReadAllText(filePath, Encoding.Default);
+                string data = File.ReadAllText(filePath, Encoding.Latin1);
 
                 // Same rule as the product reader. A missing tag makes Substring throw, and the
                 // method returns null.
                 int indexOfValue = data.IndexOf("<setup>") + "<setup>".Length;
                 int indexOfValueEnd = data.LastIndexOf("</setup>");
 
-                retVal = Encoding.Default.GetBytes(data.Substring(indexOfValue, (indexOfValueEnd - indexOfValue)));
+                retVal = Encoding.Latin1.GetBytes(data.Substring(indexOfValue, (indexOfValueEnd - indexOfValue)));
 
                 return retVal;
 
@@ -105,13 +105,13 @@ namespace TuningLibrary.BL.Methods
             {
                 byte[] retVal = null;
 
-                string data = File.ReadAllText(filePath, Encoding.Default);
+                string data = File.ReadAllText(filePath, Encoding.Latin1);
 
                 // An empty limits tag yields a zero-length array; a missing tag yields null.
                 int indexOfValue = data.IndexOf("<limits>") + "<limits>".Length;
                 int indexOfValueEnd = data.LastIndexOf("</limits>");
 
-                retVal = Encoding.Default.GetBytes(data.Substring(indexOfValue, (indexOfValueEnd - indexOfValue)));
+                retVal = Encoding.Latin1.GetBytes(data.Substring(indexOfValue, (indexOfValueEnd - indexOfValue)));
 
                 return retVal;
 
@@ -124,7 +124,7 @@ namespace TuningLibrary.BL.Methods
             try
             {
 
-                string data = File.ReadAllText(filePath, Encoding.Default);
+                string data = File.ReadAllText(filePath, Encoding.Latin1);
 
                 // Unlike the table readers this uses the first closing tag. Only the application
                 // value is returned, and "" on any error.
@@ -218,7 +218,7 @@ namespace TuningLibrary.BL.Methods
                     // ReadDataLogFromFile restores them with their Kind.
                     sbLogData.Append("<startdate>").Append(dataLog.StartDateTime.ToBinary()).Append("</startdate>").AppendLine();
                     sbLogData.Append("<enddate>").Append(dataLog.EndDateTime.ToBinary()).Append("</enddate>").AppendLine();
-                    sbLogData.Append("<product>").Append(Encoding.Default.GetString(dataLog.ProductTable)).Append("</product>").AppendLine();
+                    sbLogData.Append("<product>").Append(Encoding.Latin1.GetString(dataLog.ProductTable)).Append("</product>").AppendLine();
                     sbLogData.Append("<entries>").AppendLine();
 
 
@@ -228,13 +228,13 @@ namespace TuningLibrary.BL.Methods
                     {
                         sbLogData.Append("<entry>").AppendLine();
                         sbLogData.Append("<date>").Append(log.LogDate.ToBinary()).Append("</date>").AppendLine();
-                        sbLogData.Append("<data>").Append(Encoding.Default.GetString(log.Data)).Append("</data>").AppendLine();
+                        sbLogData.Append("<data>").Append(Encoding.Latin1.GetString(log.Data)).Append("</data>").AppendLine();
                         sbLogData.Append("</entry>").AppendLine();
                     }
 
                     sbLogData.Append("</entries>");
 
-                    File.WriteAllText(savefile.FileName, sbLogData.ToString(), Encoding.Default);
+                    File.WriteAllText(savefile.FileName, sbLogData.ToString(), Encoding.Latin1);
 
                     MessageBox.Show("Data logger file was saved successfully to: " + savefile.FileName, "Save", MessageBoxButton.OK, MessageBoxImage.Information);
                 }
@@ -254,7 +254,7 @@ namespace TuningLibrary.BL.Methods
             try
             {
 
-                string data = File.ReadAllText(filePath, Encoding.Default);
+                string data = File.ReadAllText(filePath, Encoding.Latin1);
 
                 // Each helper re-reads the file and returns null when its tag is absent; the
                 // result goes to the DataLog constructor unchanged.
@@ -308,7 +308,7 @@ namespace TuningLibrary.BL.Methods
                         indexOfValue = entryData.IndexOf("<data>") + "<data>".Length;
                         indexOfValueEnd = entryData.IndexOf("</data>");
 
-                        entry.Data = Encoding.Default.GetBytes(entryData.Substring(indexOfValue, (indexOfValueEnd - indexOfValue)));
+                        entry.Data = Encoding.Latin1.GetBytes(entryData.Substring(indexOfValue, (indexOfValueEnd - indexOfValue)));
 
 
                         log.LoggedData.Add(entry);
