@@ -22,6 +22,7 @@ namespace Device
         private const int O_RDWR = 0x2;
         private const int O_NOCTTY = 0x100;
         private const int TCSANOW = 0;
+        private const ulong TIOCNXCL = 0x540D;
 
         [DllImport("libc", SetLastError = true)]
         private static extern int posix_openpt(int flags);
@@ -46,6 +47,9 @@ namespace Device
 
         [DllImport("libc", SetLastError = true)]
         private static extern int tcsetattr(int fd, int action, byte[] termios);
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern int ioctl(int fd, ulong request, IntPtr argument);
 
         [DllImport("libc", SetLastError = true)]
         private static extern IntPtr read(int fd, byte[] buffer, IntPtr count);
@@ -91,6 +95,11 @@ namespace Device
                 if (request[0] == ProductTableRequest)
                 {
                     write(master, table, (IntPtr)table.Length);
+
+                    // System.IO.Ports takes the port for itself (TIOCEXCL) until it closes it,
+                    // which a program that just ends doesn't do. A real port forgets this when
+                    // its last user is gone; this one is held here, so it is given back here.
+                    ioctl(slave, TIOCNXCL, IntPtr.Zero);
                 }
             }
 
