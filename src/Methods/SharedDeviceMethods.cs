@@ -1514,9 +1514,9 @@ namespace TuningLibrary.BL.Methods
                             var result = ListDirectoryFolders(url, true);
                             if (result != null && result.Count > 0)
                             {
-                                if (result.Contains(tunerName + "/"))
+                                if (result.Contains("/" + tunerName))
                                 {
-                                    var files = ListDirectoryFolders(url + tunerName + "/", true);
+                                    var files = ListDirectoryFolders(url + tunerName + "/", false);
                                     files = files.FindAll(x => x.Contains(".zip"));
                                     if (files != null && files.Count > 0)
                                     {
