@@ -1,5 +1,4 @@
 using Infragistics.Controls.Charts;
-using Infragistics.Controls.Editors;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -8,15 +7,9 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using TuningLibrary.BL.Entities;
 using TuningLibrary.BL.Entities.ChartData;
-using TuningLibrary.BL.Entities.Config;
-using TuningLibrary.BL.Entities.Database;
-using TuningLibrary.BL.Entities.DatabindingConfigItems;
-using TuningLibrary.BL.Enums;
 using TuningLibrary.BL.Factories.Tuning;
 using TuningLibrary.BL.Methods;
 using TuningLibrary.BL.ViewModels;
-using TuningLibrary.DAL.Config;
-using static TuningLibrary.BL.Methods.FilterMethods;
 
 namespace TuningLibrary.BL.SharedControls.Matrix
 {

@@ -10,11 +10,8 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
-using Xceed.Wpf.Toolkit;
 using Infragistics.Windows.Editors;
-using Infragistics.Controls.Editors;
 using Microsoft.Win32;
-using Infragistics.Windows.Controls;
 using System.Resources;
 using System.Windows.Media.Media3D;
 

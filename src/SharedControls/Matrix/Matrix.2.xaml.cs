@@ -10,17 +10,13 @@ using System.Windows.Media.Effects;
 using Infragistics.Controls.Charts;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
-using TuningLibrary.BL.Entities.Graphing;
 using TuningLibrary.BL.Entities.Hotkey;
 using TuningLibrary.BL.Entities.MatrixData;
 using TuningLibrary.BL.Methods;
-using TuningLibrary.BL.SharedControls.GraphPanel.CrossSectionGraphics;
 using TuningLibrary.BL.ViewModels;
-using Infragistics.Controls.Charts.Util;
 using Infragistics.Documents.Excel;
 using Microsoft.Win32;
 using TuningLibrary.BL.Factories.Tuning;
-using TuningLibrary.BL.Repositories.Values;
 using Newtonsoft.Json;
 
 namespace TuningLibrary.BL.SharedControls.Matrix

@@ -1,4 +1,3 @@
-using Excel;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
 using Newtonsoft.Json;
@@ -6,22 +5,17 @@ using Infragistics.Windows.Editors;
 using System;
 using System.Windows;
 using TuningLibrary.BL.Entities.MatrixData;
-using TuningLibrary.BL.Factories.Common;
 using TuningLibrary.BL.Factories.Tuning;
-using TuningLibrary.BL.StaticObjects;
-using TuningLibrary.BL.Types.File;
 using TuningLibrary.BL.ViewModels;
-using WPF4.MessageBox;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Windows.Controls;
+using System.Windows.Input;
 using TuningLibrary.BL.Entities.ChartData;
 using TuningLibrary.BL.Methods;
-using TuningLibrary.BL.Types;
 using static TuningLibrary.BL.Entities.MatrixData.DataPoint3D;
 using TuningLibrary.BL.SharedControls;
-using TuningLibrary.BL.SharedControls.Graph;
 
 namespace TuningLibrary.BL.SharedControls.Matrix
 {
@@ -50,6 +44,54 @@ namespace TuningLibrary.BL.SharedControls.Matrix
         #endregion Events
 
         #region Event Handlers
+
+        /// <summary>
+        /// Tunes the focused line of the tune graph by the arrow keys, over the cells that
+        /// TuningMatrixIndex picks, and sends the changed cells to the device and the visual.
+        /// </summary>
+        private void matrixChart_KeyDown(object sender, KeyEventArgs e)
+        {
+            try
+            {
+                updatePoints = new List<DataPoint3D>();
+                AdjustAdjustmentAnnotation(matrixChart, graphAdjustmentOverLay, e, MatrixDataViewModel.CellIncrementValue, matrixChart.Series[graphFocusLineComboBox.SelectedIndex].Name,
+                    MatrixDataViewModel.RealTimeActive, MatrixDataViewModel.TuningMatrixIndex, 0, MatrixDataViewModel.MaxCellValue);
+                if (updatePoints.Count > 0)
+                {
+                    WriteDataMatrixToDevice();
+                    UpdateMultiplePoints(updatePoints);
+                }
+                // The arrow keys stay with the graph rather than moving the focus.
+                e.Handled = e.Key == Key.Left || e.Key == Key.Right || e.Key == Key.Up || e.Key == Key.Down;
+            }
+            catch (Exception exception)
+            {
+                TuningFactory.LogError(exception.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Tunes the tune graph by the mouse wheel when mouse tuning is on, and sends the map to
+        /// the device.
+        /// </summary>
+        private void matrixChart_MouseWheel(object sender, MouseWheelEventArgs e)
+        {
+            try
+            {
+                if (MatrixDataViewModel.IsMouseEnabled)
+                {
+                    AdjustMouseWheelChart(matrixChart, graphAdjustmentOverLay, e, matrixChart.Series[graphFocusLineComboBox.SelectedIndex].Name,
+                        MatrixDataViewModel.TuningMatrixIndex, MatrixDataViewModel.CellIncrementValue, MatrixDataViewModel.MaxCellValue);
+                    WriteDataMatrixToDevice();
+                    e.Handled = true;
+                }
+            }
+            catch (Exception exception)
+            {
+                TuningFactory.LogError(exception.ToString());
+            }
+        }
+
         #endregion Event Handlers
 
         #region Methods
@@ -466,6 +508,59 @@ namespace TuningLibrary.BL.SharedControls.Matrix
             }
         }
         #endregion Visual Graph Methods
+
+        #region Data Graph Methods
+        /// <summary>
+        /// Binds the tune graph: its sixteen lines are those of the visual graph, which
+        /// BindVisualGraph works out from MatrixData, and its axes follow the visual graph's axes.
+        /// </summary>
+        public void BindDataGraph()
+        {
+            try
+            {
+                BindVisualGraph();
+
+                for (int i = 1; i <= 16; i++)
+                {
+                    matrixChart.Series[i - 1].ItemsSource = matrixVisualChart.Series["row" + i + "VisualDataSeries"].ItemsSource;
+                }
+
+                SetDataGraphLineVisibility();
+            }
+            catch (Exception exception)
+            {
+                TuningFactory.LogError(exception.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Shows every line of the tune graph when ShowAllLines is set, otherwise only the line
+        /// picked in graphFocusLineComboBox.
+        /// </summary>
+        public void SetDataGraphLineVisibility()
+        {
+            try
+            {
+                if (matrixChart == null)
+                {
+                    return;
+                }
+
+                for (int i = 0; i < 16; i++)
+                {
+                    Visibility visibility = (MatrixDataViewModel.ShowAllLines || i == graphFocusLineComboBox.SelectedIndex) ? Visibility.Visible : Visibility.Hidden;
+                    if (matrixChart.Series[i].Visibility != visibility)
+                    {
+                        matrixChart.Series[i].Visibility = visibility;
+                    }
+                }
+            }
+            catch (Exception exception)
+            {
+                TuningFactory.LogError(exception.ToString());
+            }
+        }
+        #endregion Data Graph Methods
         #endregion Methods
     }
 }

@@ -8,8 +8,6 @@ using TuningLibrary.BL.Entities.ChartData;
 using TuningLibrary.BL.Entities.MatrixData;
 using Infragistics.Controls.Charts;
 using System.Windows.Media;
-using Matrix = TuningLibrary.BL.Entities.ChartData.Matrix;
-using TuningLibrary.BL.Enums;
 namespace TuningLibrary.BL.SharedControls.Matrix
 {
     public partial class Matrix : UserControl

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using Infragistics.Controls.Charts;
 using System.Windows.Media;
 using Microsoft.Win32;
-using Excel = Infragistics.Documents.Excel;
 using System.Drawing;
 using Color = System.Windows.Media.Color;
 using System.Windows.Input;

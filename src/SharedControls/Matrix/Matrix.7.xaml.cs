@@ -1,10 +1,7 @@
 using Infragistics.Windows.DataPresenter;
-using TuningLibrary.BL.Constants.Matrix;
 using TuningLibrary.BL.Entities.MatrixData;
 using TuningLibrary.BL.Entities.MatrixGridData;
 using TuningLibrary.BL.Factories.Tuning;
-using TuningLibrary.BL.Services.MatrixService;
-using TuningLibrary.BL.Services.MathService;
 using TuningLibrary.BL.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -15,8 +12,6 @@ using System.Windows.Media;
 using System.Windows.Input;
 using System.Windows;
 using TuningLibrary.BL.Methods;
-using TuningLibrary.BL.Constants.Tuning;
-using TuningLibrary.BL.Enums.Tuning;
 using Infragistics.Windows.Editors;
 
 namespace TuningLibrary.BL.SharedControls.Matrix

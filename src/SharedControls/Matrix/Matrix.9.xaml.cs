@@ -5,16 +5,12 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Infragistics.Windows.DataPresenter;
 using System.Windows.Input;
-using TuningLibrary.Common;
 using System.Windows;
 using Infragistics.Windows.Editors;
-using TuningLibrary.BL.Entities.PFI;
 using System.Windows.Threading;
 using TuningLibrary.BL.Entities.MatrixData;
-using TuningLibrary.BL.Entities.Enums;
 using Infragistics.Documents.Excel;
 using TuningLibrary.BL.Factories.Tuning;
-using TuningLibrary.ViewModel.Tuning;
 using Infragistics.Windows.DataPresenter.Events;
 
 

@@ -12,17 +12,9 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Media3D;
 using System.Windows.Threading;
-using TuningLibrary.BL.Defaults;
-using TuningLibrary.BL.Entities.Configuration;
 using TuningLibrary.BL.Entities.Hotkey;
-using TuningLibrary.BL.Entities.MatrixConfig;
 using TuningLibrary.BL.Entities.MatrixData;
-using TuningLibrary.BL.Entities.Tables;
-using TuningLibrary.BL.Entities.Tables.Individual;
-using TuningLibrary.BL.Entities.Tables.Individual.Coordinate;
 using TuningLibrary.BL.Factories.Tuning;
-using TuningLibrary.BL.SharedControls.Dialogs;
-using TuningLibrary.BL.TuningConfiguration;
 using TuningLibrary.BL.ViewModels;
 
 namespace TuningLibrary.BL.SharedControls.Matrix
@@ -85,11 +77,6 @@ namespace TuningLibrary.BL.SharedControls.Matrix
         }
 
         List<DataPoint3D> updatePoints = new List<DataPoint3D>();
-
-
-        public List<DataPoint3D> MatrixData;
-
-        MatrixViewModel MatrixDataViewModel;
 
 
         /// <summary>

@@ -1,0 +1,10 @@
+namespace TuningLibrary.BL.Entities.MatrixData
+{
+    /// <summary>
+    /// The number of rows and columns of a Matrix.
+    /// </summary>
+    public enum MatrixSizeTypeEnum
+    {
+        EightByEight = 8
+    }
+}
