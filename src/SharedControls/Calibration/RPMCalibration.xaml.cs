@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 
 using TuningLibrary.BL.Factories.Tuning;
-using Infragistics.Controls.Charts;
 
 namespace TuningLibrary.BL.SharedControls.Calibration
 {

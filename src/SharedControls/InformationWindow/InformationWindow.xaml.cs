@@ -84,14 +84,14 @@ namespace TuningLibrary.BL.SharedControls.InformationWindow
         }
 
         /// <summary>
-        /// Shared by all five hyperlinks. ProcessStartInfo defaults to shell execute on .NET
-        /// Framework, so the URI opens in the default browser.
+        /// Shared by all five hyperlinks. ProcessStartInfo defaults to shell execute only on .NET
+        /// Framework, so it is set here for the URI to open in the default browser.
         /// </summary>
         private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)
         {
             try
             {
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(e.Uri.AbsoluteUri));
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
                 // Marked handled only on success. A failure is logged and not rethrown, so the
                 // dialog stays open.
                 e.Handled = true;

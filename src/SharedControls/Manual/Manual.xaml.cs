@@ -622,14 +622,14 @@ namespace TuningLibrary.BL.SharedControls.Manual
                         }
                         else
                         {
-                            Process.Start(this.selectedItem.Path);
+                            Process.Start(new ProcessStartInfo(this.selectedItem.Path) { UseShellExecute = true });
                         }
                     }
                     else
                     {
                         if (this.selectedItem.AllowOpen == true)
                         {
-                            Process.Start(this.selectedItem.Path);
+                            Process.Start(new ProcessStartInfo(this.selectedItem.Path) { UseShellExecute = true });
                         }
                         else
                         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
 using TuningLibrary.BL.Entities.RealTimeError;
-using TuningLibrary.BL.Enum.Search;
 using TuningLibrary.BL.Enum.Shared;
 using TuningLibrary.BL.Methods;
 

@@ -61,6 +61,7 @@ namespace TuningLibrary.BL.SharedControls.TPSCalibration
                 CloseCalibrateDialogCallback = closeCalibrateDialogCallback;
                 UpdatePolarityCallback = updatePolarityCallback;
                 ProgressBarColor = progressbarColor;
+                calibrateUltraProgressBar.Foreground = ProgressBarColor;
 
                 // 1 means Falling and 0 means Rising; any other value keeps the XAML label
                 // "[Rising]" with no image.
