@@ -164,7 +164,8 @@ namespace TuningLibrary.BL.Controls.Calibration
                             });
                         }
                         break;
-                    case "speed":
+                    case "speedinput":
+                    case "speedoutput":
                         if (isMetricUnits)
                         {
                             realTimeValueLabel.Dispatcher.Invoke(() =>
