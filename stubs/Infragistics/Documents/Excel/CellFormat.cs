@@ -50,21 +50,21 @@ namespace Infragistics.Documents.Excel
 
     public interface IWorkbookFont
     {
-        string Name { get; set; }
+        string Name { set; }
 
         /// <summary>
         /// In twentieths of a point.
         /// </summary>
-        int Height { get; set; }
+        int Height { set; }
 
-        ExcelDefaultableBoolean Bold { get; set; }
+        ExcelDefaultableBoolean Bold { set; }
 
-        FontUnderlineStyle UnderlineStyle { get; set; }
+        FontUnderlineStyle UnderlineStyle { set; }
     }
 
     /// <summary>
-    /// The format of a cell, a column, a merged region or the normal style. It reads the first
-    /// style it is given and writes them all.
+    /// The format of a cell, a column, a merged region or the normal style. It writes every style
+    /// it is given.
     /// </summary>
     public class WorksheetCellFormat
     {
@@ -82,7 +82,6 @@ namespace Infragistics.Documents.Excel
 
         public CellFill Fill
         {
-            get { return CellFill.CreateSolidFill(this.styles[0].Fill.BackgroundColor.Color); }
             set
             {
                 foreach (IXLStyle style in this.styles)
@@ -94,20 +93,6 @@ namespace Infragistics.Documents.Excel
 
         public HorizontalCellAlignment Alignment
         {
-            get
-            {
-                switch (this.styles[0].Alignment.Horizontal)
-                {
-                    case XLAlignmentHorizontalValues.Left:
-                        return HorizontalCellAlignment.Left;
-                    case XLAlignmentHorizontalValues.Center:
-                        return HorizontalCellAlignment.Center;
-                    case XLAlignmentHorizontalValues.Right:
-                        return HorizontalCellAlignment.Right;
-                    default:
-                        return HorizontalCellAlignment.General;
-                }
-            }
             set
             {
                 XLAlignmentHorizontalValues horizontal = value == HorizontalCellAlignment.Left ? XLAlignmentHorizontalValues.Left
@@ -124,31 +109,22 @@ namespace Infragistics.Documents.Excel
 
         public CellBorderLineStyle LeftBorderStyle
         {
-            get { return ToLineStyle(this.styles[0].Border.LeftBorder); }
             set { this.SetBorder(value, (border, line) => border.LeftBorder = line); }
         }
 
         public CellBorderLineStyle RightBorderStyle
         {
-            get { return ToLineStyle(this.styles[0].Border.RightBorder); }
             set { this.SetBorder(value, (border, line) => border.RightBorder = line); }
         }
 
         public CellBorderLineStyle TopBorderStyle
         {
-            get { return ToLineStyle(this.styles[0].Border.TopBorder); }
             set { this.SetBorder(value, (border, line) => border.TopBorder = line); }
         }
 
         public CellBorderLineStyle BottomBorderStyle
         {
-            get { return ToLineStyle(this.styles[0].Border.BottomBorder); }
             set { this.SetBorder(value, (border, line) => border.BottomBorder = line); }
-        }
-
-        private static CellBorderLineStyle ToLineStyle(XLBorderStyleValues line)
-        {
-            return line == XLBorderStyleValues.Thin ? CellBorderLineStyle.Thin : CellBorderLineStyle.None;
         }
 
         private void SetBorder(CellBorderLineStyle value, System.Action<IXLBorder, XLBorderStyleValues> set)
@@ -170,7 +146,6 @@ namespace Infragistics.Documents.Excel
 
             public string Name
             {
-                get { return this.styles[0].Font.FontName; }
                 set
                 {
                     foreach (IXLStyle style in this.styles)
@@ -182,7 +157,6 @@ namespace Infragistics.Documents.Excel
 
             public int Height
             {
-                get { return (int)(this.styles[0].Font.FontSize * 20); }
                 set
                 {
                     foreach (IXLStyle style in this.styles)
@@ -194,7 +168,6 @@ namespace Infragistics.Documents.Excel
 
             public ExcelDefaultableBoolean Bold
             {
-                get { return this.styles[0].Font.Bold ? ExcelDefaultableBoolean.True : ExcelDefaultableBoolean.False; }
                 set
                 {
                     foreach (IXLStyle style in this.styles)
@@ -206,7 +179,6 @@ namespace Infragistics.Documents.Excel
 
             public FontUnderlineStyle UnderlineStyle
             {
-                get { return this.styles[0].Font.Underline == XLFontUnderlineValues.Single ? FontUnderlineStyle.Single : FontUnderlineStyle.None; }
                 set
                 {
                     foreach (IXLStyle style in this.styles)

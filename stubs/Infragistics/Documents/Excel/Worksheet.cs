@@ -145,7 +145,6 @@ namespace Infragistics.Documents.Excel
         /// </summary>
         public int Width
         {
-            get { return (int)Math.Round(this.column.Width * 256); }
             set { this.column.Width = value / 256.0; }
         }
 
@@ -187,7 +186,6 @@ namespace Infragistics.Documents.Excel
 
         public object Value
         {
-            get { return CellValues.ToObject(this.range.FirstCell().Value); }
             set { this.range.FirstCell().Value = XLCellValue.FromObject(value); }
         }
 
