@@ -72,7 +72,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
 
         /// <summary>
         /// Tunes the tune graph by the mouse wheel when mouse tuning is on, and sends the map to
-        /// the device.
+        /// the device when points changed.
         /// </summary>
         private void matrixChart_MouseWheel(object sender, MouseWheelEventArgs e)
         {
@@ -80,9 +80,13 @@ namespace TuningLibrary.BL.SharedControls.Matrix
             {
                 if (MatrixDataViewModel.IsMouseEnabled)
                 {
+                    updatePoints = new List<DataPoint3D>();
                     AdjustMouseWheelChart(matrixChart, graphAdjustmentOverLay, e, matrixChart.Series[graphFocusLineComboBox.SelectedIndex].Name,
                         MatrixDataViewModel.TuningMatrixIndex, MatrixDataViewModel.CellIncrementValue, MatrixDataViewModel.MaxCellValue);
-                    WriteDataMatrixToDevice();
+                    if (updatePoints.Count > 0)
+                    {
+                        WriteDataMatrixToDevice();
+                    }
                     e.Handled = true;
                 }
             }

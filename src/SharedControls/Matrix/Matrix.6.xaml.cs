@@ -66,9 +66,11 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                 }
                                 // Single point modes write MatrixData and send the value with
                                 // UpdateSinglePoint straight away, without looking up the 3D
-                                // point. MatrixData must hold an entry at dataPoint.Index.
+                                // point. MatrixData must hold an entry at dataPoint.Index. The
+                                // entry is queued in updatePoints, so the caller sees a change.
                                 MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                 UpdateSinglePoint(dataPoint.Index, Convert.ToDouble(dataPoint.Y));
+                                updatePoints.Add(MatrixData[dataPoint.Index]);
                                 break;
                             }
                         }
@@ -388,6 +390,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                 }
                                 MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                 UpdateSinglePoint(dataPoint.Index, Convert.ToDouble(dataPoint.Y));
+                                updatePoints.Add(MatrixData[dataPoint.Index]);
                                 break;
                             }
                         }

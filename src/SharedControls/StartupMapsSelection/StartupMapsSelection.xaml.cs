@@ -39,7 +39,7 @@ namespace TuningLibrary.BL.SharedControls.StartupMapsSelection
             List<string> directories = SharedDeviceMethods.ListDirectoryFolders(rootDirURL + "/" + tunerName + "/StartupMaps/",true);
             
             okButton.IsEnabled = false;
-            directories = directories.FindAll(x => x.Contains("/"));
+            directories = directories?.FindAll(x => x.Contains("/"));
             if (directories != null && directories.Count > 0)
             {
                 foreach (string dir in directories)
@@ -156,7 +156,7 @@ namespace TuningLibrary.BL.SharedControls.StartupMapsSelection
                 noStartupMapLabel.Visibility = Visibility.Hidden;
                 okButton.IsEnabled = false;
                 List<string> directories = SharedDeviceMethods.ListDirectoryFolders(rootDirURL + "/" + tunerName + "/StartupMaps/" + deviceTypeComboBox.SelectedValue?.ToString(),true);
-                directories = directories.FindAll(x => x.Contains("/"));
+                directories = directories?.FindAll(x => x.Contains("/"));
                 if (directories != null && directories.Count > 0)
                 {
                     foreach (string dir in directories)

@@ -26,10 +26,21 @@ namespace Infragistics.Controls.Charts
         public SeriesCollection Series { get; }
         public ObservableCollection<Axis> Axes { get; }
 
+        private Rect windowRect;
+
         /// <summary>
-        /// The visible part of the chart, in fractions of its whole width and height.
+        /// The visible part of the chart, in fractions of its whole width and height. It is kept
+        /// inside the chart: the width is at most 1 and the left edge lies in 0..1 - width.
         /// </summary>
-        public Rect WindowRect { get; set; }
+        public Rect WindowRect
+        {
+            get { return this.windowRect; }
+            set
+            {
+                double width = System.Math.Min(value.Width, 1);
+                this.windowRect = new Rect(System.Math.Min(System.Math.Max(value.X, 0), 1 - width), value.Y, width, value.Height);
+            }
+        }
 
         public double WindowScaleHorizontal
         {
