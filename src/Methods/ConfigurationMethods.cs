@@ -151,12 +151,12 @@ namespace TuningLibrary.BL.Methods
                 Config.AppSettings.Settings.Add("MemoryWarningAccepted", "False");
             }
 
-            if (string.IsNullOrEmpty(ConfigurationManager.AppSettings["FirmwareType"]))
+            if (ConfigurationManager.AppSettings["FirmwareType"] == null)
             {
                 Config.AppSettings.Settings.Add("FirmwareType", "");
             }
 
-            if (string.IsNullOrEmpty(ConfigurationManager.AppSettings["FirmwareVersion"]))
+            if (ConfigurationManager.AppSettings["FirmwareVersion"] == null)
             {
                 Config.AppSettings.Settings.Add("FirmwareVersion", "");
             }
@@ -171,7 +171,7 @@ namespace TuningLibrary.BL.Methods
                 Config.AppSettings.Settings.Add("LockCOMPort", "False");
             }
 
-            if (string.IsNullOrEmpty(ConfigurationManager.AppSettings["SystemBLSettings"]))
+            if (ConfigurationManager.AppSettings["SystemBLSettings"] == null)
             {
                 Config.AppSettings.Settings.Add("SystemBLSettings", "");
             }

@@ -41,6 +41,19 @@ namespace TuningLibrary.BL.Tests
             Assert.Equal("English", config.AppSettings.Settings["Language"].Value);
             Assert.Equal("", config.AppSettings.Settings["DefaultComPortName"].Value);
             Assert.Equal("S_0_Add_OemPlus", config.AppSettings.Settings["110"].Value);
+
+            // A later run, with the empty defaults already saved, leaves them empty.
+            ConfigurationMethods.SaveSettings("FirmwareType", "");
+            ConfigurationMethods.SaveSettings("FirmwareVersion", "");
+            ConfigurationMethods.SaveSettings("SystemBLSettings", "");
+            ConfigurationManager.RefreshSection("appSettings");
+            Configuration saved = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+
+            ConfigurationMethods.CreateSharedSettings(saved, 1);
+
+            Assert.Equal("", saved.AppSettings.Settings["FirmwareType"].Value);
+            Assert.Equal("", saved.AppSettings.Settings["FirmwareVersion"].Value);
+            Assert.Equal("", saved.AppSettings.Settings["SystemBLSettings"].Value);
         }
 
         [Fact]

@@ -26,6 +26,9 @@ namespace TuningLibrary.BL.Tests
             Assert.Equal("Никто", russian[0].Description);
             Assert.Equal("MAP & TPS", russian[3].Description);
 
+            // Value 4 is split sequential in both languages; only 5 is full sequential.
+            Assert.StartsWith("Разделить последовательно", TuningFactory.ListInjectionTypes("Russian")[4].Description);
+
             Assert.Equal("EMU", TuningFactory.ListHardwareReleaseTypes(1)[0].Description);
             Assert.Empty(TuningFactory.ListHardwareReleaseTypes(99));
         }

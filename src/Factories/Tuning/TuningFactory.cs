@@ -855,7 +855,7 @@ namespace TuningLibrary.BL.Factories.Tuning
                     injectionTypes.Add(new ComboBoxBindItem(1, "партия"));
                     injectionTypes.Add(new ComboBoxBindItem(2, "Сплит-партия"));
                     injectionTypes.Add(new ComboBoxBindItem(3, "Разделить последовательно"));
-                    injectionTypes.Add(new ComboBoxBindItem(4, "Полный последовательный"));
+                    injectionTypes.Add(new ComboBoxBindItem(4, "Разделить последовательно 1 форсунка на драйвер"));
                     injectionTypes.Add(new ComboBoxBindItem(5, "Full Sequential"));
                 }
                 else
