@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
@@ -90,7 +91,7 @@ namespace TuningLibrary.BL.SharedControls.DeviceSecurity
         {
             if (passwordTextBox.Password == confirmPasswordTextBox.Password)
             {
-                if (passwordTextBox.Password.Length == 6)
+                if (passwordTextBox.Password.Length == 6 && passwordTextBox.Password.All(char.IsAsciiDigit))
                 {
                     Hide();
                     UpdateMapPasswordCallback.Invoke(getPassword(passwordTextBox.Password));
