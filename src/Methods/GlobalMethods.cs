@@ -23,9 +23,9 @@ namespace TuningLibrary.BL.Methods
         #region Methods  
 
         //Save ecu map to path:DateTime:Version:Application:Product:Setup:Limits
-        public static void SaveMapToPath(string dir, string fileName, byte[] productArr, byte[] setupArr, byte[] limitArr, string version, string appliation)
+        public static bool SaveMapToPath(string dir, string fileName, byte[] productArr, byte[] setupArr, byte[] limitArr, string version, string appliation)
         {
-            // Any failure is swallowed, so callers cannot tell whether the file was written.
+            // Returns false when the file could not be written.
             try
             {
                 if (Directory.Exists(dir) == false) { Directory.CreateDirectory(dir); }
@@ -48,12 +48,13 @@ namespace TuningLibrary.BL.Methods
                 }
                 wrtieText = wrtieText + "<application>" + appliation + "</application>" + Environment.NewLine;
                 wrtieText = wrtieText + "<version>" + version + "</version>" + Environment.NewLine;
-                wrtieText = wrtieText + "<datetime>" + DateTime.Now.ToString("yyyyMMddHHssmm") + "</datetime>";
+                wrtieText = wrtieText + "<datetime>" + DateTime.Now.ToString("yyyyMMddHHmmss") + "</datetime>";
 
                 File.WriteAllText(dir + "//" + fileName, wrtieText, Encoding.Latin1);
 
+                return true;
             }
-            catch { }
+            catch { return false; }
         }
         //Read Product Table From File
         public static byte[] ReadProductDataFromFile(string filePath)

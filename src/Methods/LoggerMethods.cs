@@ -25,7 +25,7 @@ namespace TuningLibrary.BL.Methods
                             }
                             chart.WindowScaleHorizontal = chart.ActualWindowScaleHorizontal;
 
-                            chart.WindowScaleHorizontal -= 0.01;
+                            chart.WindowScaleHorizontal = Math.Max(chart.WindowScaleHorizontal - 0.01, 0.01);
 
                             var windowRect = chart.WindowRect;
 
@@ -54,7 +54,7 @@ namespace TuningLibrary.BL.Methods
 
                             chart.WindowScaleHorizontal = chart.ActualWindowScaleHorizontal;
 
-                            chart.WindowScaleHorizontal += 0.01;
+                            chart.WindowScaleHorizontal = Math.Min(chart.WindowScaleHorizontal + 0.01, 1);
 
                             var windowRect = chart.WindowRect;
 
@@ -64,8 +64,9 @@ namespace TuningLibrary.BL.Methods
                             if (endPosition > 0)
                             {
                                 // Mirror of Up: the left edge moves left by 0.005 and the width
-                                // grows by 0.005, keeping the right edge fixed.
-                                chart.WindowRect = new System.Windows.Rect(chart.ActualWindowPositionHorizontal - 0.005, 0, endPosition, 1);
+                                // grows by 0.005, keeping the right edge fixed, but the window
+                                // stops at the chart's left edge and full width.
+                                chart.WindowRect = new System.Windows.Rect(Math.Max(chart.ActualWindowPositionHorizontal - 0.005, 0), 0, Math.Min(endPosition, 1), 1);
                             }
                             e.Handled = true;
                             break;

@@ -137,12 +137,13 @@ namespace TuningLibrary.BL.SharedControls.TPSCalibration
                 {
                     if (updateMinValue)
                     {
-                        if (DateTime.Now.TimeOfDay > calibrationStartTime.TimeOfDay)
+                        if (DateTime.Now > calibrationStartTime)
                         {
                             // Seeding min at 100 and max at 0 makes the first tracked reading
-                            // replace both, e.g. 37.2 gives min 37.2% and max 37.2%.
-                            minLabel.Content = "100.0%";
-                            maxLabel.Content = "0.0%";
+                            // replace both, e.g. 37.2 gives min 37.2% and max 37.2%. The seeds are
+                            // written in the same number format as the readings they are parsed with.
+                            minLabel.Content = (100.0).ToString("N1") + "%";
+                            maxLabel.Content = (0.0).ToString("N1") + "%";
                             updateMinValue = false;
 
                         }
@@ -150,7 +151,7 @@ namespace TuningLibrary.BL.SharedControls.TPSCalibration
                     }
                     else if (!updateMinValue && calibrationStarted == true)
                     {
-                        if (DateTime.Now.TimeOfDay > calibrationStartTime.TimeOfDay)
+                        if (DateTime.Now > calibrationStartTime)
                         {
                             double minimum = Convert.ToDouble(minLabel.Content.ToString().Replace('%', ' ').Trim());
 

@@ -66,6 +66,9 @@ namespace TuningLibrary.BL.SharedControls.TermsAndConditions
             {
                 MessageBox.Show(this, "Terms and conditions accept could not be saved. Please restart your application and try again!", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
 
+                // The accept did not go through: closing reports a decline.
+                acceptedTerms = false;
+                this.Close();
             }
         }
 
