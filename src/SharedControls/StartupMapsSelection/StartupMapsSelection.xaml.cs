@@ -13,7 +13,7 @@ namespace TuningLibrary.BL.SharedControls.StartupMapsSelection
     /// </summary>
     public partial class StartupMapsSelection : Window
     {
-        private string rootDirURL = "http://portal.tuning-maps.example/Portal/brand/";
+        private string rootDirURL = "https://portal.tuning-maps.example/Portal/brand/";
         string tunerName = "" ;
         string softwareType = "";
         string version = "";
