@@ -83,6 +83,17 @@ namespace TuningLibrary.BL.SharedControls.Download
         {
             try
             {
+                if (e.Cancelled || e.Error != null)
+                {
+                    this.Dispatcher.Invoke((Action)(() =>
+                        {
+                            statusLabel.Content = "Failed to download!";
+                            MessageBox.Show("Download did not completed successfully. Please try connecting your device again or manually downloading the software from our website.", "Download failure", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                            this.Close();
+                        }));
+                    return;
+                }
+
                 statusLabel.Dispatcher.Invoke((Action)(() => { statusLabel.Content = "Extracting content..."; }));
 
                 var currentDirExists = AppDomain.CurrentDomain.BaseDirectory.ToString();
