@@ -258,6 +258,7 @@ namespace TuningLibrary.BL.SharedControls.StartupMapsSelection
             }
             catch
             {
+                noStartupMapLabel.Visibility = Visibility.Visible;
             }
         }
 
