@@ -114,7 +114,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                         {
                                             using (WebClient wc = new WebClient())
                                             {
-                                                var result = new StreamReader(wc.OpenRead(uniqueURL)).ReadToEnd();
+                                                var result = wc.DownloadString(uniqueURL);
                                                 if (result != null && result.Trim() != "")
                                                 {
                                                     uniqueURL = rootURL + result;
@@ -146,7 +146,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                         {
                                             using (WebClient wc = new WebClient())
                                             {
-                                                var result = new StreamReader(wc.OpenRead(uniqueURL)).ReadToEnd();
+                                                var result = wc.DownloadString(uniqueURL);
                                                 if (result != null && result.Trim() != "" && IsWebAddress(result.Trim()))
                                                 {
                                                     string[] parts = uniqueURL.Split('/');
@@ -171,7 +171,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
 
                                     if (pathit)
                                     {
-                                        if (name.Contains(".pdf"))
+                                        if (name.ToLower().Contains(".pdf"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -186,7 +186,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "pdf"
                                             });
                                         }
-                                        else if (name.Contains(".apk"))
+                                        else if (name.ToLower().Contains(".apk"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -201,7 +201,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "apk"
                                             });
                                         }
-                                        else if (name.Contains(".7z"))
+                                        else if (name.ToLower().Contains(".7z"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -216,7 +216,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "7z"
                                             });
                                         }
-                                        else if (name.Contains(".zip"))
+                                        else if (name.ToLower().Contains(".zip"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -231,7 +231,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "zip"
                                             });
                                         }
-                                        else if (name.Contains(".exe"))
+                                        else if (name.ToLower().Contains(".exe"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -246,7 +246,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "exe"
                                             });
                                         }
-                                        else if (name.Contains(".png"))
+                                        else if (name.ToLower().Contains(".png"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -261,7 +261,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "png"
                                             });
                                         }
-                                        else if (name.Contains(".jpg"))
+                                        else if (name.ToLower().Contains(".jpg"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -276,7 +276,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "jpg"
                                             });
                                         }
-                                        else if (name.Contains(".jpeg"))
+                                        else if (name.ToLower().Contains(".jpeg"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -291,7 +291,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "jpeg"
                                             });
                                         }
-                                        else if (name.Contains(".mp4"))
+                                        else if (name.ToLower().Contains(".mp4"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -306,7 +306,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "mp4"
                                             });
                                         }
-                                        else if (name.Contains(".txt"))
+                                        else if (name.ToLower().Contains(".txt"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -321,7 +321,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "txt"
                                             });
                                         }
-                                        else if (name.Contains(".xlsx"))
+                                        else if (name.ToLower().Contains(".xlsx"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -336,7 +336,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "xlsx"
                                             });
                                         }
-                                        else if (name.Contains(".xls"))
+                                        else if (name.ToLower().Contains(".xls"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -412,7 +412,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                 {
                                     if (name.ToLower().Contains(search.ToLower()))
                                     {
-                                        if (name.Contains(".pdf"))
+                                        if (name.ToLower().Contains(".pdf"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -426,7 +426,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "pdf"
                                             });
                                         }
-                                        else if (name.Contains(".apk"))
+                                        else if (name.ToLower().Contains(".apk"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -440,7 +440,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "apk"
                                             });
                                         }
-                                        else if (name.Contains(".7z"))
+                                        else if (name.ToLower().Contains(".7z"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -454,7 +454,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "7z"
                                             });
                                         }
-                                        else if (name.Contains(".zip"))
+                                        else if (name.ToLower().Contains(".zip"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -468,7 +468,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "zip"
                                             });
                                         }
-                                        else if (name.Contains(".exe"))
+                                        else if (name.ToLower().Contains(".exe"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -482,7 +482,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "exe"
                                             });
                                         }
-                                        else if (name.Contains(".png"))
+                                        else if (name.ToLower().Contains(".png"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -496,7 +496,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "png"
                                             });
                                         }
-                                        else if (name.Contains(".jpg"))
+                                        else if (name.ToLower().Contains(".jpg"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -510,7 +510,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "jpg"
                                             });
                                         }
-                                        else if (name.Contains(".jpeg"))
+                                        else if (name.ToLower().Contains(".jpeg"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -524,7 +524,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "jpeg"
                                             });
                                         }
-                                        else if (name.Contains(".mp4"))
+                                        else if (name.ToLower().Contains(".mp4"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -538,7 +538,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "mp4"
                                             });
                                         }
-                                        else if (name.Contains(".txt"))
+                                        else if (name.ToLower().Contains(".txt"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -552,7 +552,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "txt"
                                             });
                                         }
-                                        else if (name.Contains(".xlsx"))
+                                        else if (name.ToLower().Contains(".xlsx"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -566,7 +566,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                 Extension = "xlsx"
                                             });
                                         }
-                                        else if (name.Contains(".xls"))
+                                        else if (name.ToLower().Contains(".xls"))
                                         {
                                             data.Add(new Entities.FTPData.FTPData()
                                             {
@@ -657,7 +657,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                 if (this.currentURL != this.rootURL)
                 {
                     string parentDir = "";
-                    if (this.backPaths != null && this.backPaths.Count > 2)
+                    if (this.backPaths != null && this.backPaths.Count > 1)
                     {
                         this.backPaths.RemoveAt(this.backPaths.Count - 1);
                         parentDir = this.backPaths[this.backPaths.Count - 1];
@@ -701,7 +701,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
         {
             try
             {
-                this.backPaths = new List<string>();
+                this.backPaths = new List<string>() { this.rootURL };
                 this.Title = "Manual - Home";
                 this.listView.SelectedItem = null;
                 this.buildPage(this.rootURL);
@@ -737,11 +737,12 @@ namespace TuningLibrary.BL.SharedControls.Manual
                 this.backButton.IsEnabled = false;
                 this.homeButton.IsEnabled = true;
                 this.clearButton.IsEnabled = true;
+                string search = this.searchTextbox.Text.ToString().Trim();
                 Task.Factory.StartNew(() =>
                 {
+                    List<TuningLibrary.BL.Entities.FTPData.FTPData> data = this.ListDirectorySearch(this.rootURL, search);
                     this.Dispatcher.Invoke(() =>
                     {
-                        List<TuningLibrary.BL.Entities.FTPData.FTPData> data = this.ListDirectorySearch(this.rootURL, this.searchTextbox.Text.ToString().Trim());
                         if (data != null && data.Count > 0)
                         {
                             this.listView.ItemsSource = data;
@@ -776,7 +777,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
             try
             {
                 this.listView.SelectedItem = null;
-                this.backPaths = new List<string>();
+                this.backPaths = new List<string>() { this.rootURL };
                 this.buildPage(this.rootURL);
                 this.backButton.IsEnabled = false;
                 this.homeButton.IsEnabled = false;
@@ -799,7 +800,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                 var dialog = new Microsoft.Win32.SaveFileDialog();
                 dialog.FileName = model.Description;
                 dialog.DefaultExt = "." + model.Extension;
-                dialog.Filter = "(." + model.Extension + ")|*. " + model.Extension;
+                dialog.Filter = "(." + model.Extension + ")|*." + model.Extension;
                 if (dialog.ShowDialog() == true)
                 {
                     WebClient client = new WebClient();
@@ -807,12 +808,18 @@ namespace TuningLibrary.BL.SharedControls.Manual
                     {
                         try
                         {
+                            using (Stream input = eg.Result)
                             using (Stream output = dialog.OpenFile())
                             {
-                                eg.Result.CopyTo(output);
+                                input.CopyTo(output);
                                 output.Flush();
                                 output.Close();
                             }
+
+                            this.Dispatcher.Invoke(() =>
+                            {
+                                MessageBox.Show(Application.Current.MainWindow, "Your file was downloaded successfully!", "Success", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                            });
                         }
                         catch
                         {
@@ -821,13 +828,9 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                 MessageBox.Show(Application.Current.MainWindow, "Your file was not downloaded. Please try again", "Failure", MessageBoxButton.OK, MessageBoxImage.Error);
                             });
                         }
+                        client.Dispose();
                     });
                     client.OpenReadAsync(new Uri(model.Path), UriKind.Absolute);
-
-                    this.Dispatcher.Invoke(() =>
-                    {
-                        MessageBox.Show(Application.Current.MainWindow, "Your file was downloaded successfully!", "Success", MessageBoxButton.OK, MessageBoxImage.Asterisk);
-                    });
                 }
             }
             catch (Exception w)
