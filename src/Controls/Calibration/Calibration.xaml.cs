@@ -198,7 +198,7 @@ namespace TuningLibrary.BL.Controls.Calibration
             int multiplyby = 10;
             try
             {
-                if (LoadCompleted)
+                if (LoadCompleted && offsetValueNumericUpDown.Value != null)
                 {
                     int value = 0;
                     switch (CalibrationType.ToLower())
@@ -210,7 +210,7 @@ namespace TuningLibrary.BL.Controls.Calibration
                             value = Convert.ToInt32(offsetValueNumericUpDown.Value * multiplyby);
                             break;
                         default:
-                            // An empty box has a null Value, which Convert.ToInt32 turns into 0.
+                            // An empty box has a null Value and is not reported at all.
                             value = Convert.ToInt32(offsetValueNumericUpDown.Value);
                             break;
 
@@ -242,20 +242,20 @@ namespace TuningLibrary.BL.Controls.Calibration
 
         private void offsetValueNumericUpDown_PreviewMouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
         {
-            // A positive Delta of at least 120 is one notch away from the user. Anything smaller,
-            // including partial notches, steps down.
-            if (e.Delta >= 120)
+            // A positive Delta, a whole or partial notch away from the user, steps up; a negative
+            // one steps down.
+            if (e.Delta > 0)
             {
                 // Going UP
-                if (offsetValueNumericUpDown.Value + offsetValueNumericUpDown.Increment < offsetValueNumericUpDown.Maximum)
+                if (offsetValueNumericUpDown.Value + offsetValueNumericUpDown.Increment <= offsetValueNumericUpDown.Maximum)
                 {
                     offsetValueNumericUpDown.Value = offsetValueNumericUpDown.Value + offsetValueNumericUpDown.Increment;
                 }
             }
-            else
+            else if (e.Delta < 0)
             {
                 // Going DOWN
-                if (offsetValueNumericUpDown.Value - offsetValueNumericUpDown.Increment > offsetValueNumericUpDown.Minimum)
+                if (offsetValueNumericUpDown.Value - offsetValueNumericUpDown.Increment >= offsetValueNumericUpDown.Minimum)
                 {
                     offsetValueNumericUpDown.Value = offsetValueNumericUpDown.Value - offsetValueNumericUpDown.Increment;
                 }

@@ -229,10 +229,10 @@ namespace TuningLibrary.BL.SharedControls.Calibration
             {
                 // Events that arrive before construction has finished are ignored; only the
                 // clamping calls in the constructor or Rebind report during setup.
-                if (LoadCompleted == true)
+                if (LoadCompleted == true && ntcResistanceNumericUpDown.Value != null)
                 {
                     // Convert.ToInt32 rounds halves to even, so a typed 23.55 reports 236 and
-                    // 23.45 reports 234. An empty box gives a null Value, which becomes 0.
+                    // 23.45 reports 234. An empty box gives a null Value and is not reported.
                     UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * multiplier_value));
                 }
 
@@ -247,12 +247,12 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         {
             try
             {
-                if (LoadCompleted == true)
+                if (LoadCompleted == true && hotCalibrationNumericUpDown.Value != null)
                 {
                     if (IsMetric == true)
                     {
-                        // The offset is added before conversion. A null Value from an empty box
-                        // therefore stays null and is reported as 0, not 100.
+                        // The offset is added before conversion. An empty box gives a null Value
+                        // and is not reported in either unit.
                         UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value + minimum_persisted_range_value));
                     }
                     else
@@ -290,20 +290,20 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         private void ntcResistanceNumericUpDown_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
 
-            // A delta of at least 120 counts as one notch up. Any other delta, including a smaller
-            // positive one, counts as a notch down.
-            if (e.Delta >= 120)
+            // A positive delta, whole notch or less, counts as a notch up. A negative delta counts
+            // as a notch down.
+            if (e.Delta > 0)
             {
-                // A step is taken only when the result stays strictly below Maximum. Otherwise the
+                // A step is taken only when the result stays at or below Maximum. Otherwise the
                 // value is left as it is.
-                if (ntcResistanceNumericUpDown.Value + ntcResistanceNumericUpDown.Increment < ntcResistanceNumericUpDown.Maximum)
+                if (ntcResistanceNumericUpDown.Value + ntcResistanceNumericUpDown.Increment <= ntcResistanceNumericUpDown.Maximum)
                 {
                     ntcResistanceNumericUpDown.Value = ntcResistanceNumericUpDown.Value + ntcResistanceNumericUpDown.Increment;
                 }
             }
-            else
+            else if (e.Delta < 0)
             {
-                if (ntcResistanceNumericUpDown.Value - ntcResistanceNumericUpDown.Increment > ntcResistanceNumericUpDown.Minimum)
+                if (ntcResistanceNumericUpDown.Value - ntcResistanceNumericUpDown.Increment >= ntcResistanceNumericUpDown.Minimum)
                 {
                     ntcResistanceNumericUpDown.Value = ntcResistanceNumericUpDown.Value - ntcResistanceNumericUpDown.Increment;
                 }
@@ -330,17 +330,17 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         private void hotCalibrationNumericUpDown_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
 
-            if (e.Delta >= 120)
+            if (e.Delta > 0)
             {
-                // A step is taken only when the result stays strictly below Maximum.
-                if (hotCalibrationNumericUpDown.Value + hotCalibrationNumericUpDown.Increment < hotCalibrationNumericUpDown.Maximum)
+                // A step is taken only when the result stays at or below Maximum.
+                if (hotCalibrationNumericUpDown.Value + hotCalibrationNumericUpDown.Increment <= hotCalibrationNumericUpDown.Maximum)
                 {
                     hotCalibrationNumericUpDown.Value = hotCalibrationNumericUpDown.Value + hotCalibrationNumericUpDown.Increment;
                 }
             }
-            else
+            else if (e.Delta < 0)
             {
-                if (hotCalibrationNumericUpDown.Value - hotCalibrationNumericUpDown.Increment > hotCalibrationNumericUpDown.Minimum)
+                if (hotCalibrationNumericUpDown.Value - hotCalibrationNumericUpDown.Increment >= hotCalibrationNumericUpDown.Minimum)
                 {
                     hotCalibrationNumericUpDown.Value = hotCalibrationNumericUpDown.Value - hotCalibrationNumericUpDown.Increment;
                 }

@@ -137,13 +137,13 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         /// <summary>
         /// This runs on every key release, so typing "25" reports 2 and then 25. Convert.ToInt32
-        /// rounds to even, so 2.5 gives 2. An empty box gives a null value, which is reported as 0.
+        /// rounds to even, so 2.5 gives 2. An empty box gives a null value, which is not reported.
         /// </summary>
         private void rangeGainNumericUpDownValueChanged()
         {
             try
             {
-                if (LoadCompleted)
+                if (LoadCompleted && rangeGainNumericUpDown.Value != null)
                 {
                     UpdateRangeGainCallback(Convert.ToInt32(rangeGainNumericUpDown.Value));
                 }
@@ -158,7 +158,7 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         {
             try
             {
-                if (LoadCompleted)
+                if (LoadCompleted && zeroOffsetNumericUpDown.Value != null)
                 {
                     UpdateZeroOffsetCallback(Convert.ToInt32(zeroOffsetNumericUpDown.Value));
                 }
@@ -175,16 +175,16 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         private void rangeGainNumericUpDown_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
-            if (e.Delta >= 120)
+            if (e.Delta > 0)
             {
-                if ((rangeGainNumericUpDown.Value + rangeGainNumericUpDown.Increment) < rangeGainNumericUpDown.Maximum)
+                if ((rangeGainNumericUpDown.Value + rangeGainNumericUpDown.Increment) <= rangeGainNumericUpDown.Maximum)
                 {
                     rangeGainNumericUpDown.Value += rangeGainNumericUpDown.Increment;
                 }
             }
-            else
+            else if (e.Delta < 0)
             {
-                if ((rangeGainNumericUpDown.Value - rangeGainNumericUpDown.Increment) > rangeGainNumericUpDown.Minimum)
+                if ((rangeGainNumericUpDown.Value - rangeGainNumericUpDown.Increment) >= rangeGainNumericUpDown.Minimum)
                 {
                     rangeGainNumericUpDown.Value -= rangeGainNumericUpDown.Increment;
                 }
@@ -205,16 +205,16 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         private void zeroOffsetNumericUpDown_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
-            if (e.Delta >= 120)
+            if (e.Delta > 0)
             {
-                if ((zeroOffsetNumericUpDown.Value + zeroOffsetNumericUpDown.Increment) < zeroOffsetNumericUpDown.Maximum)
+                if ((zeroOffsetNumericUpDown.Value + zeroOffsetNumericUpDown.Increment) <= zeroOffsetNumericUpDown.Maximum)
                 {
                     zeroOffsetNumericUpDown.Value += zeroOffsetNumericUpDown.Increment;
                 }
             }
-            else
+            else if (e.Delta < 0)
             {
-                if ((zeroOffsetNumericUpDown.Value - zeroOffsetNumericUpDown.Increment) > zeroOffsetNumericUpDown.Minimum)
+                if ((zeroOffsetNumericUpDown.Value - zeroOffsetNumericUpDown.Increment) >= zeroOffsetNumericUpDown.Minimum)
                 {
                     zeroOffsetNumericUpDown.Value -= zeroOffsetNumericUpDown.Increment;
                 }

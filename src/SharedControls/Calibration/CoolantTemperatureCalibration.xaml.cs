@@ -250,7 +250,7 @@ namespace TuningLibrary.BL.SharedControls.Calibration
             {
                 // Changes are sent only after setup has finished, so programmatic assignments are
                 // not echoed as user edits.
-                if (this.LoadCompleted)
+                if (this.LoadCompleted && ntcResistanceNumericUpDown.Value != null)
                 {
                     // The display value is multiplied by 10 and rounded to an integer, e.g. 225.04
                     // is sent as 2250.
@@ -269,7 +269,7 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
             try
             {
-                if (this.LoadCompleted)
+                if (this.LoadCompleted && this.hotCalibrationNumericUpDown.Value != null)
                 {
                     if (this.IsMetric)
                     {
@@ -306,20 +306,20 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         private void ntcResistanceNumericUpDown_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
-            // One wheel notch is a delta of 120. Any smaller delta, including a small positive
-            // one, counts as a step down.
-            if (e.Delta >= 120)
+            // One wheel notch is a delta of 120. Any positive delta, even a smaller one, counts as
+            // a step up and any negative one as a step down.
+            if (e.Delta > 0)
             {
-                // The step is taken only when the result stays strictly inside the range. The
-                // wheel never reaches exactly Minimum or Maximum and stops one increment short.
-                if ((this.ntcResistanceNumericUpDown.Value + this.ntcResistanceNumericUpDown.Increment) < this.ntcResistanceNumericUpDown.Maximum)
+                // The step is taken only when the result stays inside the range, so the wheel can
+                // reach Minimum and Maximum but not pass them.
+                if ((this.ntcResistanceNumericUpDown.Value + this.ntcResistanceNumericUpDown.Increment) <= this.ntcResistanceNumericUpDown.Maximum)
                 {
                     this.ntcResistanceNumericUpDown.Value += this.ntcResistanceNumericUpDown.Increment;
                 }
             }
-            else
+            else if (e.Delta < 0)
             {
-                if ((this.ntcResistanceNumericUpDown.Value - this.ntcResistanceNumericUpDown.Increment) > this.ntcResistanceNumericUpDown.Minimum)
+                if ((this.ntcResistanceNumericUpDown.Value - this.ntcResistanceNumericUpDown.Increment) >= this.ntcResistanceNumericUpDown.Minimum)
                 {
                     this.ntcResistanceNumericUpDown.Value -= this.ntcResistanceNumericUpDown.Increment;
                 }
@@ -343,19 +343,19 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         private void hotCalibrationNumericUpDown_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
-            // This has the same wheel rules as the NTC field: 120 or more steps up, anything else
-            // steps down.
-            if (e.Delta >= 120)
+            // This has the same wheel rules as the NTC field: a positive delta steps up, a negative
+            // one steps down.
+            if (e.Delta > 0)
             {
-                // The strict comparison stops the wheel one increment short of the limits.
-                if ((this.hotCalibrationNumericUpDown.Value + this.hotCalibrationNumericUpDown.Increment) < this.hotCalibrationNumericUpDown.Maximum)
+                // The inclusive comparison lets the wheel reach the limits but not pass them.
+                if ((this.hotCalibrationNumericUpDown.Value + this.hotCalibrationNumericUpDown.Increment) <= this.hotCalibrationNumericUpDown.Maximum)
                 {
                     this.hotCalibrationNumericUpDown.Value += this.hotCalibrationNumericUpDown.Increment;
                 }
             }
-            else
+            else if (e.Delta < 0)
             {
-                if ((this.hotCalibrationNumericUpDown.Value - this.hotCalibrationNumericUpDown.Increment) > this.hotCalibrationNumericUpDown.Minimum)
+                if ((this.hotCalibrationNumericUpDown.Value - this.hotCalibrationNumericUpDown.Increment) >= this.hotCalibrationNumericUpDown.Minimum)
                 {
                     this.hotCalibrationNumericUpDown.Value -= this.hotCalibrationNumericUpDown.Increment;
                 }

@@ -127,10 +127,10 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         {
             try
             {
-                if (LoadCompleted)
+                if (LoadCompleted && rangeGainNumericUpDown.Value != null)
                 {
                     // Convert.ToInt32 rounds a typed fraction to even at .5, so 2.5 gives 2 and
-                    // 3.5 gives 4.
+                    // 3.5 gives 4. An empty box (null Value) is not reported.
                     UpdateRangeGainCallback(Convert.ToInt32(rangeGainNumericUpDown.Value));
                 }
             }
@@ -144,7 +144,7 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         {
             try
             {
-                if (LoadCompleted)
+                if (LoadCompleted && zeroOffsetNumericUpDown.Value != null)
                 {
                     UpdateZeroOffsetCallback(Convert.ToInt32(zeroOffsetNumericUpDown.Value));
                 }
@@ -171,18 +171,18 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         private void rangeGainNumericUpDown_PreviewMouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
         {
-            // Only a delta of at least 120 steps up. Any smaller delta, including zero or a small
-            // positive one, steps down.
-            if (e.Delta >= 120)
+            // Any positive delta, even one smaller than a notch, steps up; a negative one steps
+            // down.
+            if (e.Delta > 0)
             {
-                if (rangeGainNumericUpDown.Value + rangeGainNumericUpDown.Increment < rangeGainNumericUpDown.Maximum)
+                if (rangeGainNumericUpDown.Value + rangeGainNumericUpDown.Increment <= rangeGainNumericUpDown.Maximum)
                 {
                     rangeGainNumericUpDown.Value += rangeGainNumericUpDown.Increment;
                 }
             }
-            else
+            else if (e.Delta < 0)
             {
-                if (rangeGainNumericUpDown.Value - rangeGainNumericUpDown.Increment > rangeGainNumericUpDown.Minimum)
+                if (rangeGainNumericUpDown.Value - rangeGainNumericUpDown.Increment >= rangeGainNumericUpDown.Minimum)
                 {
                     rangeGainNumericUpDown.Value -= rangeGainNumericUpDown.Increment;
                 }
@@ -207,16 +207,16 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         private void zeroOffsetNumericUpDown_PreviewMouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
         {
-            if (e.Delta >= 120)
+            if (e.Delta > 0)
             {
-                if (zeroOffsetNumericUpDown.Value + zeroOffsetNumericUpDown.Increment < zeroOffsetNumericUpDown.Maximum)
+                if (zeroOffsetNumericUpDown.Value + zeroOffsetNumericUpDown.Increment <= zeroOffsetNumericUpDown.Maximum)
                 {
                     zeroOffsetNumericUpDown.Value += zeroOffsetNumericUpDown.Increment;
                 }
             }
-            else
+            else if (e.Delta < 0)
             {
-                if (zeroOffsetNumericUpDown.Value - zeroOffsetNumericUpDown.Increment > zeroOffsetNumericUpDown.Minimum)
+                if (zeroOffsetNumericUpDown.Value - zeroOffsetNumericUpDown.Increment >= zeroOffsetNumericUpDown.Minimum)
                 {
                     zeroOffsetNumericUpDown.Value -= zeroOffsetNumericUpDown.Increment;
                 }

@@ -140,13 +140,13 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         /// <summary>
         /// Changes are sent from key-up, mouse capture loss and wheel handlers rather than a
         /// value-changed event. Any key release therefore reports the value, even when it has not
-        /// changed. Convert.ToInt32 on an empty box (null Value) gives 0.
+        /// changed. An empty box (null Value) is not reported.
         /// </summary>
         private void rangeGainNumericUpDownValueChanged()
         {
             try
             {
-                if (LoadCompleted)
+                if (LoadCompleted && rangeGainNumericUpDown.Value != null)
                 {
                     UpdateRangeGainCallback(Convert.ToInt32(rangeGainNumericUpDown.Value));
                 }
@@ -161,7 +161,7 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         {
             try
             {
-                if (LoadCompleted)
+                if (LoadCompleted && zeroOffsetNumericUpDown.Value != null)
                 {
                     UpdateZeroOffsetCallback(Convert.ToInt32(zeroOffsetNumericUpDown.Value));
                 }
@@ -184,18 +184,18 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         private void rangeGainNumericUpDown_PreviewMouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
         {
-            // Only a delta of 120 or more counts as up; every other delta, including a small
-            // positive one, steps down.
-            if (e.Delta >= 120)
+            // Any positive delta, including one smaller than a notch, counts as up; a negative
+            // one steps down.
+            if (e.Delta > 0)
             {
-                if (((rangeGainNumericUpDown.Value + rangeGainNumericUpDown.Increment) < rangeGainNumericUpDown.Maximum))
+                if (((rangeGainNumericUpDown.Value + rangeGainNumericUpDown.Increment) <= rangeGainNumericUpDown.Maximum))
                 {
                     rangeGainNumericUpDown.Value = rangeGainNumericUpDown.Value + rangeGainNumericUpDown.Increment;
                 }
             }
-            else
+            else if (e.Delta < 0)
             {
-                if (((rangeGainNumericUpDown.Value - rangeGainNumericUpDown.Increment) > rangeGainNumericUpDown.Minimum))
+                if (((rangeGainNumericUpDown.Value - rangeGainNumericUpDown.Increment) >= rangeGainNumericUpDown.Minimum))
                 {
                     rangeGainNumericUpDown.Value = rangeGainNumericUpDown.Value - rangeGainNumericUpDown.Increment;
                 }
@@ -220,16 +220,16 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         private void zeroOffsetNumericUpDown_PreviewMouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
         {
-            if (e.Delta >= 120)
+            if (e.Delta > 0)
             {
-                if (((zeroOffsetNumericUpDown.Value + zeroOffsetNumericUpDown.Increment) < zeroOffsetNumericUpDown.Maximum))
+                if (((zeroOffsetNumericUpDown.Value + zeroOffsetNumericUpDown.Increment) <= zeroOffsetNumericUpDown.Maximum))
                 {
                     zeroOffsetNumericUpDown.Value = zeroOffsetNumericUpDown.Value + zeroOffsetNumericUpDown.Increment;
                 }
             }
-            else
+            else if (e.Delta < 0)
             {
-                if (((zeroOffsetNumericUpDown.Value - zeroOffsetNumericUpDown.Increment) > zeroOffsetNumericUpDown.Minimum))
+                if (((zeroOffsetNumericUpDown.Value - zeroOffsetNumericUpDown.Increment) >= zeroOffsetNumericUpDown.Minimum))
                 {
                     zeroOffsetNumericUpDown.Value = zeroOffsetNumericUpDown.Value - zeroOffsetNumericUpDown.Increment;
                 }

@@ -137,10 +137,10 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         {
             try
             {
-                if (LoadCompleted)
+                if (LoadCompleted && pulsesPerRevolutionNumericUpDown.Value != null)
                 {
                     // Convert.ToInt32 rounds the decimal to the nearest even integer, so 2.5 is
-                    // reported as 2.
+                    // reported as 2. An empty box (null Value) is not reported.
                     UpdatePulsesPerRevolutionCalibrationCallback(Convert.ToInt32(pulsesPerRevolutionNumericUpDown.Value));
                 }
             }
@@ -169,21 +169,21 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         /// <summary>
         /// The wheel is stepped here by hand, and marking the event handled stops the control from
-        /// also spinning. A delta of 120 or more steps up and anything else steps down. The value
-        /// is reported even if it did not change.
+        /// also spinning. A positive delta steps up and a negative one steps down. The value is
+        /// reported even if it did not change.
         /// </summary>
         private void pulsesPerRevolutionNumericUpDown_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
-            if (e.Delta >= 120)
+            if (e.Delta > 0)
             {
-                if ((pulsesPerRevolutionNumericUpDown.Value + pulsesPerRevolutionNumericUpDown.Increment) < pulsesPerRevolutionNumericUpDown.Maximum)
+                if ((pulsesPerRevolutionNumericUpDown.Value + pulsesPerRevolutionNumericUpDown.Increment) <= pulsesPerRevolutionNumericUpDown.Maximum)
                 {
                     pulsesPerRevolutionNumericUpDown.Value += pulsesPerRevolutionNumericUpDown.Increment;
                 }
             }
-            else
+            else if (e.Delta < 0)
             {
-                if ((pulsesPerRevolutionNumericUpDown.Value - pulsesPerRevolutionNumericUpDown.Increment) > pulsesPerRevolutionNumericUpDown.Minimum)
+                if ((pulsesPerRevolutionNumericUpDown.Value - pulsesPerRevolutionNumericUpDown.Increment) >= pulsesPerRevolutionNumericUpDown.Minimum)
                 {
                     pulsesPerRevolutionNumericUpDown.Value -= pulsesPerRevolutionNumericUpDown.Increment;
                 }
