@@ -103,6 +103,11 @@ namespace TuningLibrary.BL.Tests
             Assert.Equal(19, container.GetPoint(760, 15).Index);   // right, bottom: (1000, 12.5)
             Assert.Equal(0, container.GetPoint(100, 5).Index);     // first cell: (0, 0)
             Assert.Null(container.GetPoint(5000, 50));              // beyond the last column
+
+            // RPM on Y: X is not rounded, so with a step of 1.88 the sixth column is at 5 * 1.88,
+            // just under 9.4.
+            MatrixDataContainer rpmLoad = new MatrixDataContainer(MapPoints(1), 500, 15, true, Size, 1);
+            Assert.Equal(23, rpmLoad.GetPoint(9.6, 1000)?.Index);   // left, bottom: (9.4, 1000)
         }
     }
 }

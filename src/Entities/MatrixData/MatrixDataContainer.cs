@@ -221,9 +221,9 @@ namespace TuningLibrary.BL.Entities.MatrixData
 
             // Floors to the lower grid line: a step of 500 with useX 1234 gives 1000. At or below
             // one step the floor stays 0. Convert.ToInt32 throws OverflowException outside the int
-            // range.
+            // range. X is not rounded, as CreateData leaves the points' X unrounded.
             if (useX > this.xInterval)
-                minX = Math.Round(Convert.ToDouble(Convert.ToInt32(Math.Truncate(useX / this.xInterval))) * this.xInterval, 2);
+                minX = Convert.ToDouble(Convert.ToInt32(Math.Truncate(useX / this.xInterval))) * this.xInterval;
 
             if (useY > this.yInterval)
                 minY = Math.Round(Convert.ToDouble(Convert.ToInt32(Math.Truncate(useY / this.yInterval))) * this.yInterval, 2);
