@@ -82,7 +82,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                 // Skips the device write when the value did not change.
                 if (mp != null && mp.Z != Convert.ToDouble(e.Cell.Value))
                 {
-                    this.MatrixData[mp.Index].Z = Convert.ToDouble(this.matrixGrid.ActiveCell.Value);
+                    this.MatrixData[mp.Index].Z = Convert.ToDouble(e.Cell.Value);
                     mp.Z = Convert.ToDouble(e.Cell.Value);
                     this.updatePoints.Add(mp);
 

@@ -93,9 +93,9 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         }
                         else
                         {
-                            // The selection is cleared first, so whenever there is an active cell
-                            // the lock is taken from it, not from an earlier multi-cell selection.
-                            matrixGrid.ExecuteCommand(Infragistics.Windows.DataPresenter.DataPresenterCommands.ClearAllSelected);
+                            // Whenever there is an active cell the lock is taken from it, not from
+                            // an earlier multi-cell selection; the selection is cleared once the
+                            // lock is set.
                             if (matrixGrid.ActiveCell == null)
                             {
                                 if (matrixGrid.SelectedItems.Fields.Count > 0)
@@ -141,6 +141,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                             }
                             // Runs only on the set-lock path. The unlock branch skips it, as do
                             // the early returns for index 0.
+                            matrixGrid.ExecuteCommand(Infragistics.Windows.DataPresenter.DataPresenterCommands.ClearAllSelected);
                             ForceEasyTuneModeMatrixCallback.Invoke();
                         }
                         // Focus returns to the grid after both the lock and the unlock path, so
@@ -1373,7 +1374,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                             // In real-time mode only the active cell is
                                             // considered, under the same lock rule as the
                                             // selection loop above.
-                                            if ((matrixGrid.ActiveCell.Field.Index > 0 && MatrixDataViewModel.LockIndex == -1) || (matrixGrid.ActiveCell.Field.Index > 0 && MatrixDataViewModel.LockIndex > -1 && matrixGrid.ActiveCell.Field.Index == MatrixDataViewModel.LockIndex && Convert.ToDouble(matrixGrid.ActiveCell.Value) > MatrixDataViewModel.MinCellValue))
+                                            if ((matrixGrid.ActiveCell.Field.Index > 0 && MatrixDataViewModel.LockIndex == -1) || (matrixGrid.ActiveCell.Field.Index > 0 && MatrixDataViewModel.LockIndex > -1 && matrixGrid.ActiveCell.Field.Index == MatrixDataViewModel.LockIndex && Convert.ToDouble(matrixGrid.ActiveCell.Value) < MatrixDataViewModel.MaxCellValue))
                                             {
                                                 if (IsNewCellValueValid(Convert.ToDouble(matrixGrid.ActiveCell.Value), MatrixDataViewModel.CellIncrementValue))
                                                 {
@@ -1393,7 +1394,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                             {
                                                 foreach (Infragistics.Windows.DataPresenter.Cell cell in matrixGrid.SelectedItems.Cells)
                                                 {
-                                                    if ((cell.Field.Index > 0 && MatrixDataViewModel.LockIndex == -1) || (cell.Field.Index > 0 && MatrixDataViewModel.LockIndex > -1 && cell.Field.Index == MatrixDataViewModel.LockIndex && Convert.ToDouble(cell.Value) < MatrixDataViewModel.MaxCellValue))
+                                                    if ((cell.Field.Index > 0 && MatrixDataViewModel.LockIndex == -1) || (cell.Field.Index > 0 && MatrixDataViewModel.LockIndex > -1 && cell.Field.Index == MatrixDataViewModel.LockIndex && Convert.ToDouble(cell.Value) > MatrixDataViewModel.MinCellValue))
                                                     {
                                                         if (IsNewCellValueValid(Convert.ToDouble(cell.Value), -MatrixDataViewModel.CellIncrementValue))
                                                         {

@@ -161,8 +161,8 @@ namespace TuningLibrary.BL.SharedControls.Matrix
         /// </summary>
         private void MatrixDataViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Any exception thrown inside a case ends the handler silently. The row-header step at
-            // the end is then skipped as well.
+            // Any exception thrown inside a case ends the handler, is logged and lets real-time
+            // updates run again. The row-header step at the end is then skipped as well.
             try
             {
                 // TuneMode and VisualMode are compared after ToLower against "grid", "graph" and
@@ -338,8 +338,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         break;
                     case "MatrixRPMResolution":
                         // Set for as long as the new resolution is being applied. It is cleared
-                        // only at the end of this case, so an exception caught below leaves it
-                        // set.
+                        // at the end of this case, or by the catch below when a step throws.
                         pauseRealTime = true;
                         if (MatrixDataViewModel.MatrixMode == 0)
                         {
@@ -506,9 +505,10 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     matrixGrid.FieldLayouts[0].Fields[0].Settings.CellValuePresenterStyle = rowHeaderStyle;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                pauseRealTime = false;
+                TuningFactory.LogError(ex.ToString());
             }
         }
         /// <summary>
