@@ -250,7 +250,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     try
                     {
                         Workbook wb;
-                        using (FileStream stream = File.Open(openFileDialog.FileName, FileMode.Open))
+                        using (FileStream stream = File.Open(openFileDialog.FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                         {
                             wb = Workbook.Load(stream);
                         }
@@ -529,8 +529,8 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     int firstRow = recordIndexes.Min();
                     int lastRow = recordIndexes.Max();
                     /// check if the matrix we are interpolating can actually be interpolated
-                    /// if the distance between the points is greater than 2
-                    if (lastRow - firstRow > 2)
+                    /// if the first and last rows are at least one row apart
+                    if (lastRow - firstRow > 0)
                     {
                         // Each edge is filled by stepping from the first row's value towards the
                         // last row's value. Both branches give gradiant = (firstZ - lastZ) /
@@ -570,7 +570,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         point -= gradiant;
                                         if (MatrixDataViewModel.CellFormat == "N1")
                                         {
-                                            cell.Value = Math.Round(point, 0);
+                                            cell.Value = Math.Round(point, 1);
                                         }
                                         else
                                         {
@@ -610,7 +610,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         point -= gradiant;
                                         if (MatrixDataViewModel.CellFormat == "N1")
                                         {
-                                            cell.Value = Math.Round(point, 0);
+                                            cell.Value = Math.Round(point, 1);
                                         }
                                         else
                                         {
@@ -628,7 +628,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         /// only the interpolated borders top and bottom
                         updatePoints = new List<DataPoint3D>();
                         /// get all updated values and update internal data
-                        foreach (Cell cell in matrixGrid.SelectedItems.Cells)
+                        foreach (Cell cell in matrixGrid.Records.Cast<DataRecord>().SelectMany(r => r.Cells).Where(c => c.Field.Index >= fistCol && c.Field.Index <= lastCol && c.Record.Index >= firstRow && c.Record.Index <= lastRow))
                         {
                             /// get the point
                             DataPoint3D updatePoint = GetMatrixPoint(cell.Field.Index, cell.Record.Index);
@@ -679,7 +679,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                             point -= gradiant;
                                             if (MatrixDataViewModel.CellFormat == "N1")
                                             {
-                                                cell.Value = Math.Round(point, 0);
+                                                cell.Value = Math.Round(point, 1);
                                             }
                                             else
                                             {
@@ -697,7 +697,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         /// get the coords of all the points that we are going to update - this is so that we can set the internal values and also then can update the resources
                         updatePoints = new List<DataPoint3D>();
                         /// get all updated values and update internal data
-                        foreach (Cell cell in matrixGrid.SelectedItems.Cells)
+                        foreach (Cell cell in matrixGrid.Records.Cast<DataRecord>().SelectMany(r => r.Cells).Where(c => c.Field.Index >= fistCol && c.Field.Index <= lastCol && c.Record.Index >= firstRow && c.Record.Index <= lastRow))
                         {
                             /// get the point
                             DataPoint3D updatePoint = GetMatrixPoint(cell.Field.Index, cell.Record.Index);
@@ -723,9 +723,9 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     MessageBox.Show("Not enough cells are selected. Please select atleast 2 rows and 2 columns!", "Invalid Selection", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // Do nothing
+                TuningFactory.LogError(ex.ToString());
             }
         }
     }
