@@ -141,18 +141,17 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                             else if (MatrixDataViewModel.MatrixSize == 9)
                             {
                                 // Bands here are 32 wide and centred on multiples of 32 up to 256.
-                                // Because each upper test is strict, the boundary values 48, 80,
-                                // 112, 144, 176, 208, 240 and anything from 272 up match no
-                                // branch, and yValue and the Y range keep their values from the
-                                // previous call.
+                                // A boundary value such as 48 or 80 falls in the lower band.
+                                // Anything from 272 up matches no branch, and yValue and the Y
+                                // range keep their values from the previous call.
                                 if (mapTPSValue <= 16) { MatrixDataViewModel.ChartMinYAxis = -16; yValue = 0; MatrixDataViewModel.ChartMaxYAxis = 16; }
-                                else if (mapTPSValue >= 17 && mapTPSValue < 48) { MatrixDataViewModel.ChartMinYAxis = 16; yValue = 32; MatrixDataViewModel.ChartMaxYAxis = 48; }
-                                else if (mapTPSValue >= 49 && mapTPSValue < 80) { MatrixDataViewModel.ChartMinYAxis = 48; yValue = 64; MatrixDataViewModel.ChartMaxYAxis = 80; }
-                                else if (mapTPSValue >= 81 && mapTPSValue < 112) { MatrixDataViewModel.ChartMinYAxis = 80; yValue = 96; MatrixDataViewModel.ChartMaxYAxis = 112; }
-                                else if (mapTPSValue >= 113 && mapTPSValue < 144) { MatrixDataViewModel.ChartMinYAxis = 112; yValue = 128; MatrixDataViewModel.ChartMaxYAxis = 144; }
-                                else if (mapTPSValue >= 145 && mapTPSValue < 176) { MatrixDataViewModel.ChartMinYAxis = 144; yValue = 160; MatrixDataViewModel.ChartMaxYAxis = 176; }
-                                else if (mapTPSValue >= 177 && mapTPSValue < 208) { MatrixDataViewModel.ChartMinYAxis = 176; yValue = 192; MatrixDataViewModel.ChartMaxYAxis = 208; }
-                                else if (mapTPSValue >= 209 && mapTPSValue < 240) { MatrixDataViewModel.ChartMinYAxis = 208; yValue = 224; MatrixDataViewModel.ChartMaxYAxis = 240; }
+                                else if (mapTPSValue >= 17 && mapTPSValue <= 48) { MatrixDataViewModel.ChartMinYAxis = 16; yValue = 32; MatrixDataViewModel.ChartMaxYAxis = 48; }
+                                else if (mapTPSValue >= 49 && mapTPSValue <= 80) { MatrixDataViewModel.ChartMinYAxis = 48; yValue = 64; MatrixDataViewModel.ChartMaxYAxis = 80; }
+                                else if (mapTPSValue >= 81 && mapTPSValue <= 112) { MatrixDataViewModel.ChartMinYAxis = 80; yValue = 96; MatrixDataViewModel.ChartMaxYAxis = 112; }
+                                else if (mapTPSValue >= 113 && mapTPSValue <= 144) { MatrixDataViewModel.ChartMinYAxis = 112; yValue = 128; MatrixDataViewModel.ChartMaxYAxis = 144; }
+                                else if (mapTPSValue >= 145 && mapTPSValue <= 176) { MatrixDataViewModel.ChartMinYAxis = 144; yValue = 160; MatrixDataViewModel.ChartMaxYAxis = 176; }
+                                else if (mapTPSValue >= 177 && mapTPSValue <= 208) { MatrixDataViewModel.ChartMinYAxis = 176; yValue = 192; MatrixDataViewModel.ChartMaxYAxis = 208; }
+                                else if (mapTPSValue >= 209 && mapTPSValue <= 240) { MatrixDataViewModel.ChartMinYAxis = 208; yValue = 224; MatrixDataViewModel.ChartMaxYAxis = 240; }
                                 else if (mapTPSValue >= 241 && mapTPSValue < 272) { MatrixDataViewModel.ChartMinYAxis = 240; yValue = 256; MatrixDataViewModel.ChartMaxYAxis = 272; }
                             }
 
@@ -262,17 +261,16 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                             }
                             else if (MatrixDataViewModel.MatrixSize == 9)
                             {
-                                // Same 32-wide bands as the size 9 Y table, with the same gaps:
-                                // 48, 80, …, 240 and values from 272 up leave xValue and the X
-                                // range unchanged from the last call.
+                                // Same 32-wide bands as the size 9 Y table: values from 272 up
+                                // leave xValue and the X range unchanged from the last call.
                                 if (mapTPSValue <= 16) { MatrixDataViewModel.ChartMinXAxis = -16; xValue = 0; MatrixDataViewModel.ChartMaxXAxis = 16; }
-                                else if (mapTPSValue >= 17 && mapTPSValue < 48) { MatrixDataViewModel.ChartMinXAxis = 16; xValue = 32; MatrixDataViewModel.ChartMaxXAxis = 48; }
-                                else if (mapTPSValue >= 49 && mapTPSValue < 80) { MatrixDataViewModel.ChartMinXAxis = 48; xValue = 64; MatrixDataViewModel.ChartMaxXAxis = 80; }
-                                else if (mapTPSValue >= 81 && mapTPSValue < 112) { MatrixDataViewModel.ChartMinXAxis = 80; xValue = 96; MatrixDataViewModel.ChartMaxXAxis = 112; }
-                                else if (mapTPSValue >= 113 && mapTPSValue < 144) { MatrixDataViewModel.ChartMinXAxis = 112; xValue = 128; MatrixDataViewModel.ChartMaxXAxis = 144; }
-                                else if (mapTPSValue >= 145 && mapTPSValue < 176) { MatrixDataViewModel.ChartMinXAxis = 144; xValue = 160; MatrixDataViewModel.ChartMaxXAxis = 176; }
-                                else if (mapTPSValue >= 177 && mapTPSValue < 208) { MatrixDataViewModel.ChartMinXAxis = 176; xValue = 192; MatrixDataViewModel.ChartMaxXAxis = 208; }
-                                else if (mapTPSValue >= 209 && mapTPSValue < 240) { MatrixDataViewModel.ChartMinXAxis = 208; xValue = 224; MatrixDataViewModel.ChartMaxXAxis = 240; }
+                                else if (mapTPSValue >= 17 && mapTPSValue <= 48) { MatrixDataViewModel.ChartMinXAxis = 16; xValue = 32; MatrixDataViewModel.ChartMaxXAxis = 48; }
+                                else if (mapTPSValue >= 49 && mapTPSValue <= 80) { MatrixDataViewModel.ChartMinXAxis = 48; xValue = 64; MatrixDataViewModel.ChartMaxXAxis = 80; }
+                                else if (mapTPSValue >= 81 && mapTPSValue <= 112) { MatrixDataViewModel.ChartMinXAxis = 80; xValue = 96; MatrixDataViewModel.ChartMaxXAxis = 112; }
+                                else if (mapTPSValue >= 113 && mapTPSValue <= 144) { MatrixDataViewModel.ChartMinXAxis = 112; xValue = 128; MatrixDataViewModel.ChartMaxXAxis = 144; }
+                                else if (mapTPSValue >= 145 && mapTPSValue <= 176) { MatrixDataViewModel.ChartMinXAxis = 144; xValue = 160; MatrixDataViewModel.ChartMaxXAxis = 176; }
+                                else if (mapTPSValue >= 177 && mapTPSValue <= 208) { MatrixDataViewModel.ChartMinXAxis = 176; xValue = 192; MatrixDataViewModel.ChartMaxXAxis = 208; }
+                                else if (mapTPSValue >= 209 && mapTPSValue <= 240) { MatrixDataViewModel.ChartMinXAxis = 208; xValue = 224; MatrixDataViewModel.ChartMaxXAxis = 240; }
                                 else if (mapTPSValue >= 241 && mapTPSValue < 272) { MatrixDataViewModel.ChartMinXAxis = 240; xValue = 256; MatrixDataViewModel.ChartMaxXAxis = 272; }
                             }
                             //Change Cursor Position

@@ -175,7 +175,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                             // Eight-line tables get a small margin on the right. For example, MaxX
                             // 100 gives an interval of 14.29, so the last point lands at 7 × 14.29
                             // = 100.03, inside the 100.1 maximum.
-                            intervalOffset = Convert.ToDouble("0.1");
+                            intervalOffset = 0.1;
                         }
 
                         if (!MatrixDataViewModel.IsTpsMatrix)
@@ -421,12 +421,12 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     {
                         if (MatrixDataViewModel.MatrixMode == (int)MatrixMode.LoadRpm)
                         {
-                            lineIndex = matrixGrid.ActiveCell.Field.Index + 1;
+                            lineIndex = matrixGrid.ActiveCell.Field.Index - 1;
                         }
                         else
                         {
                             // Records count in reverse here, as Y does when binding.
-                            lineIndex = MatrixDataViewModel.MatrixSize - 1 - matrixGrid.ActiveCell.Record.Index + 1;
+                            lineIndex = MatrixDataViewModel.MatrixSize - 1 - matrixGrid.ActiveCell.Record.Index;
                         }
                     }
                     // A line number from 1 to 15 selects series lineIndex+1. Zero, negative values

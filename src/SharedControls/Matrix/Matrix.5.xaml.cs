@@ -281,7 +281,12 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                             // The value is read from the seriesToMove cell at cellIndex before the
                             // loop reassigns workingData. cellIndex is the first cell at or past
                             // the marker, so a marker between cells uses the cell to its right.
-                            // When cellIndex is -1, this indexer throws.
+                            // When cellIndex is -1, the marker is past the last cell and nothing
+                            // changes.
+                            if (cellIndex == -1)
+                            {
+                                break;
+                            }
                             double newValue = workingData[cellIndex].Y;
                             for (int seriesIndex = 0; seriesIndex < chart.Series.Count; seriesIndex++)
                             {
@@ -586,7 +591,11 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         // Set Neighborhood Average Adjustment
                         case 7:
                             // As on Up, every data series cell takes the value of the seriesToMove
-                            // cell at cellIndex, and a cellIndex of -1 throws here.
+                            // cell at cellIndex, and a cellIndex of -1 changes nothing.
+                            if (cellIndex == -1)
+                            {
+                                break;
+                            }
                             double newValue = workingData[cellIndex].Y;
                             for (int seriesIndex = 0; seriesIndex < chart.Series.Count; seriesIndex++)
                             {

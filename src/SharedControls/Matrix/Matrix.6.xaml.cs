@@ -264,8 +264,12 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         // is copied to every point of every data series. With X values 1000, 1500
                         // and 2000 and the cursor at 1200, index 1 is found, and the Y at 1500
                         // becomes the value of the whole map. Neither the step nor the axis limits
-                        // are applied.
+                        // are applied. With the cursor past the last point nothing changes.
                         int pointIndex = data.FindIndex(x => x.X >= adjustmentOverLay.Value);
+                        if (pointIndex == -1)
+                        {
+                            break;
+                        }
                         // pointZ must be read before the loop, because the loop overwrites that
                         // same point, and copying continues from the stored value.
                         double pointZ = data[pointIndex].Y;
