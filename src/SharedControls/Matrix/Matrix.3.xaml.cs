@@ -528,6 +528,8 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     int lastCol = fieldIndexes.Max();
                     int firstRow = recordIndexes.Min();
                     int lastRow = recordIndexes.Max();
+                    // Every cell within the bounds, selected or not; the passes below rewrite them all.
+                    IEnumerable<Cell> blockCells = matrixGrid.Records.Cast<DataRecord>().SelectMany(r => r.Cells).Where(c => c.Field.Index >= fistCol && c.Field.Index <= lastCol && c.Record.Index >= firstRow && c.Record.Index <= lastRow);
                     /// check if the matrix we are interpolating can actually be interpolated
                     /// if the first and last rows are at least one row apart
                     if (lastRow - firstRow > 0)
@@ -628,7 +630,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         /// only the interpolated borders top and bottom
                         updatePoints = new List<DataPoint3D>();
                         /// get all updated values and update internal data
-                        foreach (Cell cell in matrixGrid.Records.Cast<DataRecord>().SelectMany(r => r.Cells).Where(c => c.Field.Index >= fistCol && c.Field.Index <= lastCol && c.Record.Index >= firstRow && c.Record.Index <= lastRow))
+                        foreach (Cell cell in blockCells)
                         {
                             /// get the point
                             DataPoint3D updatePoint = GetMatrixPoint(cell.Field.Index, cell.Record.Index);
@@ -697,7 +699,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         /// get the coords of all the points that we are going to update - this is so that we can set the internal values and also then can update the resources
                         updatePoints = new List<DataPoint3D>();
                         /// get all updated values and update internal data
-                        foreach (Cell cell in matrixGrid.Records.Cast<DataRecord>().SelectMany(r => r.Cells).Where(c => c.Field.Index >= fistCol && c.Field.Index <= lastCol && c.Record.Index >= firstRow && c.Record.Index <= lastRow))
+                        foreach (Cell cell in blockCells)
                         {
                             /// get the point
                             DataPoint3D updatePoint = GetMatrixPoint(cell.Field.Index, cell.Record.Index);
