@@ -6,33 +6,33 @@ namespace TuningLibrary.BL.Methods
     {
         public static double ToPSI(double barValue)
         {
-            return barValue * Convert.ToDouble(14.5038);
+            return barValue * 14.5038;
         }
 
         public static double ToBar(double psiValue)
         {
             // Divides by the same factor ToPSI multiplies by, so the two convert back and forth.
-            return psiValue / Convert.ToDouble(14.5038);
+            return psiValue / 14.5038;
         }
 
         public static double ToDegreesFerenheit(double celciusValue)
         {
-            return Convert.ToDouble((Convert.ToDouble(celciusValue) * 9) / 5) + 32;
+            return ((celciusValue * 9) / 5) + 32;
         }
 
         public static double ToDegreesCelcius(double ferenheitValue)
         {
-            return Convert.ToDouble((Convert.ToDouble(ferenheitValue) - 32) * 5) / 9;
+            return ((ferenheitValue - 32) * 5) / 9;
         }
 
         public static double ToMph(double kmValue)
         {
-            return kmValue * Convert.ToDouble(0.621371);
+            return kmValue * 0.621371;
         }
 
         public static double ToKmp(double mphValue)
         {
-            return mphValue / Convert.ToDouble(0.621371);
+            return mphValue / 0.621371;
         }
 
         public static double TruncateDecimalPlaces(double val, int places)
@@ -50,9 +50,9 @@ namespace TuningLibrary.BL.Methods
             // like Math.Truncate above.
             double temp = Math.Pow(10, places);
             //Step 01: Convert given 'val' to integer + remainder
-            double remainder = (val % 1) * Convert.ToDouble(temp);
+            double remainder = (val % 1) * temp;
             //Step 02: Rebuild given 'val' with required decimal places
-            val = val - ((remainder % 1) / Convert.ToDouble(temp));
+            val = val - ((remainder % 1) / temp);
             //Step 03: Return rebuilt 'val'
             return val;
         }
