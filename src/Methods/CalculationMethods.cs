@@ -48,11 +48,11 @@ namespace TuningLibrary.BL.Methods
             // Example: 3.14159 with places 2 gives remainder 14.159, removes 0.00159 and returns
             // 3.14. The % operator keeps the sign, so -3.14159 gives -3.14, cutting toward zero
             // like Math.Truncate above.
-            double temp = Math.Pow(10, places);
+            double powerOfTen = Math.Pow(10, places);
             //Step 01: Convert given 'val' to integer + remainder
-            double remainder = (val % 1) * temp;
+            double remainder = (val % 1) * powerOfTen;
             //Step 02: Rebuild given 'val' with required decimal places
-            val = val - ((remainder % 1) / temp);
+            val = val - ((remainder % 1) / powerOfTen);
             //Step 03: Return rebuilt 'val'
             return val;
         }
