@@ -49,11 +49,11 @@ namespace TuningLibrary.BL.Methods
         {
             try
             {
-                FileInfo filePath = new FileInfo(settingsFilePath);
-                if (filePath.Exists)
+                FileInfo fileInfo = new FileInfo(settingsFilePath);
+                if (fileInfo.Exists)
                 {
-                    lastWriteTimeUtc = filePath.LastWriteTimeUtc;
-                    length = filePath.Length;
+                    lastWriteTimeUtc = fileInfo.LastWriteTimeUtc;
+                    length = fileInfo.Length;
                     return;
                 }
             }
