@@ -1150,9 +1150,9 @@ namespace TuningLibrary.BL.Methods
                                     double result = 0.0;
                                     if (double.TryParse(versionRest, out result))
                                     {
-                                        if (maxVersion < Convert.ToDouble(result))
+                                        if (maxVersion < result)
                                         {
-                                            maxVersion = Convert.ToDouble(result);
+                                            maxVersion = result;
                                         }
 
                                         matchFile = exeFiles.LastOrDefault(s => s.Contains(tunerName + " ECU V" + connectedDeviceRequiredVersion + "." + maxVersion.ToString()));
@@ -1194,9 +1194,9 @@ namespace TuningLibrary.BL.Methods
                                     double result = 0.0;
                                     if (double.TryParse(versionRest, out result))
                                     {
-                                        if (maxVersion < Convert.ToDouble(result))
+                                        if (maxVersion < result)
                                         {
-                                            maxVersion = Convert.ToDouble(result);
+                                            maxVersion = result;
                                         }
 
                                         matchFile = exeFiles.LastOrDefault(s => s.Contains(tunerName + " TCU V" + connectedDeviceRequiredVersion + "." + maxVersion.ToString()));
@@ -1238,9 +1238,9 @@ namespace TuningLibrary.BL.Methods
                                     double result = 0.0;
                                     if (double.TryParse(versionRest, out result))
                                     {
-                                        if (maxVersion < Convert.ToDouble(result))
+                                        if (maxVersion < result)
                                         {
-                                            maxVersion = Convert.ToDouble(result);
+                                            maxVersion = result;
                                         }
 
                                         matchFile = exeFiles.LastOrDefault(s => s.Contains(tunerName + " Cam Control V" + connectedDeviceRequiredVersion + "." + maxVersion.ToString()));
@@ -1282,9 +1282,9 @@ namespace TuningLibrary.BL.Methods
                                     double result = 0.0;
                                     if (double.TryParse(versionRest, out result))
                                     {
-                                        if (maxVersion < Convert.ToDouble(result))
+                                        if (maxVersion < result)
                                         {
-                                            maxVersion = Convert.ToDouble(result);
+                                            maxVersion = result;
                                         }
 
                                         matchFile = exeFiles.LastOrDefault(s => s.Contains(tunerName + " ETC V" + connectedDeviceRequiredVersion + "." + maxVersion.ToString()));
@@ -1326,9 +1326,9 @@ namespace TuningLibrary.BL.Methods
                                     double result = 0.0;
                                     if (double.TryParse(versionRest, out result))
                                     {
-                                        if (maxVersion < Convert.ToDouble(result))
+                                        if (maxVersion < result)
                                         {
-                                            maxVersion = Convert.ToDouble(result);
+                                            maxVersion = result;
                                         }
 
                                         matchFile = exeFiles.LastOrDefault(s => s.Contains(tunerName + " Boost Control V" + connectedDeviceRequiredVersion + "." + maxVersion.ToString()));
@@ -1372,9 +1372,9 @@ namespace TuningLibrary.BL.Methods
                                     double result = 0.0;
                                     if (double.TryParse(versionRest, out result))
                                     {
-                                        if (maxVersion < Convert.ToDouble(result))
+                                        if (maxVersion < result)
                                         {
-                                            maxVersion = Convert.ToDouble(result);
+                                            maxVersion = result;
                                         }
 
                                         matchFile = exeFiles.LastOrDefault(s => s.Contains(tunerName + " Device Manager V" + connectedDeviceRequiredVersion + "." + maxVersion.ToString()));
