@@ -511,8 +511,7 @@ namespace TuningLibrary.BL.Methods
                 {
                     if (httpResponse.StatusCode == HttpStatusCode.OK)
                     {
-                        var encoding = Encoding.Default;
-                        using (StreamReader sr = new StreamReader(httpResponse.GetResponseStream(), encoding))
+                        using (StreamReader sr = new StreamReader(httpResponse.GetResponseStream(), Encoding.Default))
                         {
                             deviceDetails = JsonConvert.DeserializeObject<Device>(sr.ReadToEnd());
                         }
