@@ -179,7 +179,7 @@ namespace TuningLibrary.BL.SharedControls.TPSCalibration
 
 
                     // The bar shows the rounded whole value, e.g. 42.6 shows as 43.
-                    calibrateUltraProgressBar.Value = (double)Convert.ToInt32(value);
+                    calibrateUltraProgressBar.Value = Convert.ToInt32(value);
                     switch (CalibrationType.ToLower())
                     {
                         case "pedaltps":
