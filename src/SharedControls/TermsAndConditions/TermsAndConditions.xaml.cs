@@ -14,15 +14,15 @@ namespace TuningLibrary.BL.SharedControls.TermsAndConditions
         Action DeclineCallBack;
         int CustomerCode = 1;
         bool acceptedTerms = false;
-        public TermsAndConditions(Action accptFuntion, Action declFuntion, int customerCode)
+        public TermsAndConditions(Action acceptCallback, Action declineCallback, int customerCode)
         {
             try
             {
                 InitializeComponent();
 
-                AcceptCallback = accptFuntion;
+                AcceptCallback = acceptCallback;
 
-                DeclineCallBack = declFuntion;
+                DeclineCallBack = declineCallback;
 
                 CustomerCode = customerCode;
                 TermsAndConditionsImage.Source = new BitmapImage(new Uri("/TuningLibrary.BL;component/Resources/TermsAndConditionsTalvatra.png", UriKind.Relative));
