@@ -128,7 +128,7 @@ namespace TuningLibrary.BL.Methods
 
         public static byte[] CreateProductByteArray(Product product)
         {
-            byte[] newData = new byte[49];
+            byte[] newData = new byte[ConnectionFactory.ProductTableLength];
 
             newData[0] = Convert.ToByte(product.HardwareReleaseLowID);
             newData[1] = Convert.ToByte(product.HardwareReleaseHighID);
@@ -511,8 +511,7 @@ namespace TuningLibrary.BL.Methods
                 {
                     if (httpResponse.StatusCode == HttpStatusCode.OK)
                     {
-                        var encoding = Encoding.Default;
-                        using (StreamReader sr = new StreamReader(httpResponse.GetResponseStream(), encoding))
+                        using (StreamReader sr = new StreamReader(httpResponse.GetResponseStream(), Encoding.Default))
                         {
                             deviceDetails = JsonConvert.DeserializeObject<Device>(sr.ReadToEnd());
                         }
@@ -1150,9 +1149,9 @@ namespace TuningLibrary.BL.Methods
                                     double result = 0.0;
                                     if (double.TryParse(versionRest, out result))
                                     {
-                                        if (maxVersion < Convert.ToDouble(result))
+                                        if (maxVersion < result)
                                         {
-                                            maxVersion = Convert.ToDouble(result);
+                                            maxVersion = result;
                                         }
 
                                         matchFile = exeFiles.LastOrDefault(s => s.Contains(tunerName + " ECU V" + connectedDeviceRequiredVersion + "." + maxVersion.ToString()));
@@ -1194,9 +1193,9 @@ namespace TuningLibrary.BL.Methods
                                     double result = 0.0;
                                     if (double.TryParse(versionRest, out result))
                                     {
-                                        if (maxVersion < Convert.ToDouble(result))
+                                        if (maxVersion < result)
                                         {
-                                            maxVersion = Convert.ToDouble(result);
+                                            maxVersion = result;
                                         }
 
                                         matchFile = exeFiles.LastOrDefault(s => s.Contains(tunerName + " TCU V" + connectedDeviceRequiredVersion + "." + maxVersion.ToString()));
@@ -1238,9 +1237,9 @@ namespace TuningLibrary.BL.Methods
                                     double result = 0.0;
                                     if (double.TryParse(versionRest, out result))
                                     {
-                                        if (maxVersion < Convert.ToDouble(result))
+                                        if (maxVersion < result)
                                         {
-                                            maxVersion = Convert.ToDouble(result);
+                                            maxVersion = result;
                                         }
 
                                         matchFile = exeFiles.LastOrDefault(s => s.Contains(tunerName + " Cam Control V" + connectedDeviceRequiredVersion + "." + maxVersion.ToString()));
@@ -1282,9 +1281,9 @@ namespace TuningLibrary.BL.Methods
                                     double result = 0.0;
                                     if (double.TryParse(versionRest, out result))
                                     {
-                                        if (maxVersion < Convert.ToDouble(result))
+                                        if (maxVersion < result)
                                         {
-                                            maxVersion = Convert.ToDouble(result);
+                                            maxVersion = result;
                                         }
 
                                         matchFile = exeFiles.LastOrDefault(s => s.Contains(tunerName + " ETC V" + connectedDeviceRequiredVersion + "." + maxVersion.ToString()));
@@ -1326,9 +1325,9 @@ namespace TuningLibrary.BL.Methods
                                     double result = 0.0;
                                     if (double.TryParse(versionRest, out result))
                                     {
-                                        if (maxVersion < Convert.ToDouble(result))
+                                        if (maxVersion < result)
                                         {
-                                            maxVersion = Convert.ToDouble(result);
+                                            maxVersion = result;
                                         }
 
                                         matchFile = exeFiles.LastOrDefault(s => s.Contains(tunerName + " Boost Control V" + connectedDeviceRequiredVersion + "." + maxVersion.ToString()));
@@ -1372,9 +1371,9 @@ namespace TuningLibrary.BL.Methods
                                     double result = 0.0;
                                     if (double.TryParse(versionRest, out result))
                                     {
-                                        if (maxVersion < Convert.ToDouble(result))
+                                        if (maxVersion < result)
                                         {
-                                            maxVersion = Convert.ToDouble(result);
+                                            maxVersion = result;
                                         }
 
                                         matchFile = exeFiles.LastOrDefault(s => s.Contains(tunerName + " Device Manager V" + connectedDeviceRequiredVersion + "." + maxVersion.ToString()));
