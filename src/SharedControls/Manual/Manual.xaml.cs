@@ -603,7 +603,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
             return data;
         }
 
-        private void listView_SelectionChanged(object sender, MouseButtonEventArgs e)
+        private void listView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             try
             {
