@@ -107,7 +107,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                         uniqueURL += "/" + name;
                                     }
 
-                                    bool pathit = true;
+                                    bool addEntry = true;
                                     if (name.ToString().ToLower().Contains(".link"))
                                     {
                                         try
@@ -125,23 +125,23 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                     }
                                                     else
                                                     {
-                                                        pathit = false;
+                                                        addEntry = false;
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    pathit = false;
+                                                    addEntry = false;
                                                 }
                                             }
                                         }
                                         catch
                                         {
-                                            pathit = false;
+                                            addEntry = false;
                                         }
                                     }
                                     else if (name.ToString().ToLower().Contains(".weblink"))
                                     {
-                                        pathit = false;
+                                        addEntry = false;
                                         try
                                         {
                                             using (WebClient wc = new WebClient())
@@ -169,7 +169,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                         }
                                     }
 
-                                    if (pathit)
+                                    if (addEntry)
                                     {
                                         if (name.ToLower().Contains(".pdf"))
                                         {
