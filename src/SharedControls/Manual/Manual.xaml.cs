@@ -96,9 +96,8 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                     || m.Groups["name"].ToString().ToLower().Contains(".txt"))
                                 {
                                     string name = m.Groups["name"].ToString();
-                                    string temp = url;
-                                    string uniqueURL = temp;
-                                    if (temp.Substring(temp.Length - 1, 1) == "/")
+                                    string uniqueURL = url;
+                                    if (url.Substring(url.Length - 1, 1) == "/")
                                     {
                                         uniqueURL += name;
                                     }
