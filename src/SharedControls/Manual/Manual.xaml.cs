@@ -107,7 +107,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                     }
 
                                     bool addEntry = true;
-                                    if (name.ToString().ToLower().Contains(".link"))
+                                    if (name.ToLower().Contains(".link"))
                                     {
                                         try
                                         {
@@ -138,7 +138,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                             addEntry = false;
                                         }
                                     }
-                                    else if (name.ToString().ToLower().Contains(".weblink"))
+                                    else if (name.ToLower().Contains(".weblink"))
                                     {
                                         addEntry = false;
                                         try
@@ -407,7 +407,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                 string name = m.Groups["name"].ToString();
                                 string uniqueURL = url + "/" + name;
 
-                                if (!name.ToString().ToLower().Contains(".link"))
+                                if (!name.ToLower().Contains(".link"))
                                 {
                                     if (name.ToLower().Contains(search.ToLower()))
                                     {
@@ -720,23 +720,23 @@ namespace TuningLibrary.BL.SharedControls.Manual
             try
             {
                 this.listView.SelectedItem = null;
-                if (this.searchTextbox.Text.ToString().Trim() == "")
+                if (this.searchTextbox.Text.Trim() == "")
                 {
                     MessageBox.Show("Please enter a valid search value", "Invalid");
                     return;
                 }
 
-                this.Dispatcher.Invoke(new Action(() =>
+                this.Dispatcher.Invoke(() =>
                 {
                     this.loadingPleaseWaitPanel.Visibility = Visibility.Visible;
                     this.loadingPleaseWaitPanelText.Text = "Searching...";
-                }));
+                });
 
                 this.Title = "Manual - Search";
                 this.backButton.IsEnabled = false;
                 this.homeButton.IsEnabled = true;
                 this.clearButton.IsEnabled = true;
-                string search = this.searchTextbox.Text.ToString().Trim();
+                string search = this.searchTextbox.Text.Trim();
                 Task.Factory.StartNew(() =>
                 {
                     List<TuningLibrary.BL.Entities.FTPData.FTPData> data = this.ListDirectorySearch(this.rootURL, search);
@@ -754,19 +754,19 @@ namespace TuningLibrary.BL.SharedControls.Manual
                             this.resultLabel.Visibility = Visibility.Visible;
                             this.resultLabel.Content = "No data found!";
                         }
-                        this.Dispatcher.Invoke(new Action(() =>
+                        this.Dispatcher.Invoke(() =>
                         {
                             this.loadingPleaseWaitPanel.Visibility = Visibility.Hidden;
-                        }));
+                        });
                     });
                 });
             }
             catch (Exception w)
             {
-                this.Dispatcher.Invoke(new Action(() =>
+                this.Dispatcher.Invoke(() =>
                 {
                     this.loadingPleaseWaitPanel.Visibility = Visibility.Hidden;
-                }));
+                });
                 BL.Factories.Tuning.TuningFactory.LogError(w.ToString());
             }
         }
