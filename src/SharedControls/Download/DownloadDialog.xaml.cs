@@ -96,40 +96,40 @@ namespace TuningLibrary.BL.SharedControls.Download
 
                 statusLabel.Dispatcher.Invoke((Action)(() => { statusLabel.Content = "Extracting content..."; }));
 
-                var currentDirExists = AppDomain.CurrentDomain.BaseDirectory.ToString();
+                var applicationDir = AppDomain.CurrentDomain.BaseDirectory.ToString();
 
                 if (this.RequiredApplicationDir != null)
                 {
-                    currentDirExists = Directory.GetParent(currentDirExists.Remove(currentDirExists.Length - 1, 1))?.ToString() + "\\" + this.RequiredApplicationDir;
+                    applicationDir = Directory.GetParent(applicationDir.Remove(applicationDir.Length - 1, 1))?.ToString() + "\\" + this.RequiredApplicationDir;
                 }
 
-                using (var archive = System.IO.Compression.ZipFile.OpenRead(currentDirExists + "\\" + DownloadApplicaitonName))
+                using (var archive = System.IO.Compression.ZipFile.OpenRead(applicationDir + "\\" + DownloadApplicaitonName))
                 {
                     foreach (System.IO.Compression.ZipArchiveEntry entry in archive.Entries)
                     {
                         if (entry.FullName.Contains(".exe"))
                         {
-                            if (File.Exists(currentDirExists + "\\" + entry.Name))
+                            if (File.Exists(applicationDir + "\\" + entry.Name))
                             {
-                                File.Delete(currentDirExists + "\\" + entry.Name);
+                                File.Delete(applicationDir + "\\" + entry.Name);
                             }
-                            entry.ExtractToFile(Path.Combine(currentDirExists, entry.Name));
+                            entry.ExtractToFile(Path.Combine(applicationDir, entry.Name));
                         }
                     }
                 }
 
                 statusLabel.Dispatcher.Invoke((Action)(() => { statusLabel.Content = "Finishing process..."; }));
 
-                if (File.Exists(currentDirExists + "\\" + DownloadApplicaitonName))
+                if (File.Exists(applicationDir + "\\" + DownloadApplicaitonName))
                 {
-                    File.Delete(currentDirExists + "\\" + DownloadApplicaitonName);
+                    File.Delete(applicationDir + "\\" + DownloadApplicaitonName);
                 }
 
                 statusLabel.Dispatcher.Invoke((Action)(() => { statusLabel.Content = "Completed!"; }));
 
                 this.Dispatcher.Invoke((Action)(() =>
                 {
-                    MessageBox.Show("Download completed successfully." + Environment.NewLine + Environment.NewLine + currentDirExists + "\\" + DownloadApplicaitonName, "Completed", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    MessageBox.Show("Download completed successfully." + Environment.NewLine + Environment.NewLine + applicationDir + "\\" + DownloadApplicaitonName, "Completed", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     this.DialogResult = true;
                     this.Close();
                 }));
@@ -151,19 +151,19 @@ namespace TuningLibrary.BL.SharedControls.Download
             try
             {
                 fileNameLabel.Dispatcher.Invoke((Action)(() => { fileNameLabel.Content = FileName; }));
-                var currentDirExists = AppDomain.CurrentDomain.BaseDirectory.ToString();
+                var applicationDir = AppDomain.CurrentDomain.BaseDirectory.ToString();
                 if (this.RequiredApplicationDir != null)
                 {
-                    currentDirExists = Directory.GetParent(currentDirExists.Remove(currentDirExists.Length - 1, 1))?.ToString() + "\\" + RequiredApplicationDir;
-                    if (currentDirExists != null && currentDirExists != "" && !Directory.Exists(currentDirExists))
+                    applicationDir = Directory.GetParent(applicationDir.Remove(applicationDir.Length - 1, 1))?.ToString() + "\\" + RequiredApplicationDir;
+                    if (applicationDir != null && applicationDir != "" && !Directory.Exists(applicationDir))
                     {
-                        Directory.CreateDirectory(currentDirExists);
+                        Directory.CreateDirectory(applicationDir);
                     }
                 }
 
-                if (File.Exists(currentDirExists + "\\" + DownloadApplicaitonName))
+                if (File.Exists(applicationDir + "\\" + DownloadApplicaitonName))
                 {
-                    File.Delete(currentDirExists + "\\" + DownloadApplicaitonName);
+                    File.Delete(applicationDir + "\\" + DownloadApplicaitonName);
                 }
 
                 var client = new WebClient();
@@ -172,11 +172,11 @@ namespace TuningLibrary.BL.SharedControls.Download
 
                 if (this.RequiredApplicationDir != null)
                 {
-                    client.DownloadFileAsync(new Uri(DownloadFileURL), currentDirExists + "\\" + DownloadApplicaitonName);
+                    client.DownloadFileAsync(new Uri(DownloadFileURL), applicationDir + "\\" + DownloadApplicaitonName);
                 }
                 else
                 {
-                    client.DownloadFileAsync(new Uri(DownloadFileURL), currentDirExists + DownloadApplicaitonName);
+                    client.DownloadFileAsync(new Uri(DownloadFileURL), applicationDir + DownloadApplicaitonName);
                 }
             }
             catch
