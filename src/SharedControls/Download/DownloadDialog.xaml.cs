@@ -59,23 +59,23 @@ namespace TuningLibrary.BL.SharedControls.Download
         {
             try
             {
-                Dispatcher.Invoke((new Action(() =>
+                Dispatcher.Invoke(() =>
                     {
-                        double bytesIn = double.Parse(e.BytesReceived.ToString());
-                        double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
+                        double bytesIn = e.BytesReceived;
+                        double totalBytes = e.TotalBytesToReceive;
                         double percentage = bytesIn / totalBytes * 100;
-                        sizeLabel.Content = "Downloaded " + (Convert.ToDouble(Convert.ToDouble(e.BytesReceived) / Convert.ToDouble(1048576))).ToString("N2") + "mb of " + (Convert.ToDouble(Convert.ToDouble(e.TotalBytesToReceive) / Convert.ToDouble(1048576))).ToString("N2") + "mb";
+                        sizeLabel.Content = "Downloaded " + (bytesIn / 1048576).ToString("N2") + "mb of " + (totalBytes / 1048576).ToString("N2") + "mb";
                         statusLabel.Content = "Downloading (" + percentage.ToString("N0") + "%)";
                         downloadProgressBar.Value = percentage;
                     }
-                    )));
+                    );
             }
             catch (Exception ex)
             {
-                this.Dispatcher.Invoke((Action)(() =>
+                this.Dispatcher.Invoke(() =>
                     {
                         MessageBox.Show(ex.ToString());
-                    }));
+                    });
             }
         }
 
@@ -85,18 +85,18 @@ namespace TuningLibrary.BL.SharedControls.Download
             {
                 if (e.Cancelled || e.Error != null)
                 {
-                    this.Dispatcher.Invoke((Action)(() =>
+                    this.Dispatcher.Invoke(() =>
                         {
                             statusLabel.Content = "Failed to download!";
                             MessageBox.Show("Download did not completed successfully. Please try connecting your device again or manually downloading the software from our website.", "Download failure", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                             this.Close();
-                        }));
+                        });
                     return;
                 }
 
-                statusLabel.Dispatcher.Invoke((Action)(() => { statusLabel.Content = "Extracting content..."; }));
+                statusLabel.Dispatcher.Invoke(() => { statusLabel.Content = "Extracting content..."; });
 
-                var applicationDir = AppDomain.CurrentDomain.BaseDirectory.ToString();
+                var applicationDir = AppDomain.CurrentDomain.BaseDirectory;
 
                 if (this.RequiredApplicationDir != null)
                 {
@@ -118,28 +118,28 @@ namespace TuningLibrary.BL.SharedControls.Download
                     }
                 }
 
-                statusLabel.Dispatcher.Invoke((Action)(() => { statusLabel.Content = "Finishing process..."; }));
+                statusLabel.Dispatcher.Invoke(() => { statusLabel.Content = "Finishing process..."; });
 
                 if (File.Exists(applicationDir + "\\" + DownloadApplicaitonName))
                 {
                     File.Delete(applicationDir + "\\" + DownloadApplicaitonName);
                 }
 
-                statusLabel.Dispatcher.Invoke((Action)(() => { statusLabel.Content = "Completed!"; }));
+                statusLabel.Dispatcher.Invoke(() => { statusLabel.Content = "Completed!"; });
 
-                this.Dispatcher.Invoke((Action)(() =>
+                this.Dispatcher.Invoke(() =>
                 {
                     MessageBox.Show("Download completed successfully." + Environment.NewLine + Environment.NewLine + applicationDir + "\\" + DownloadApplicaitonName, "Completed", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     this.DialogResult = true;
                     this.Close();
-                }));
+                });
             }
             catch (Exception ex)
             {
-                this.Dispatcher.Invoke((Action)(() =>
+                this.Dispatcher.Invoke(() =>
                 {
                     MessageBox.Show(ex.ToString());
-                }));
+                });
             }
         }
         #endregion
@@ -150,8 +150,8 @@ namespace TuningLibrary.BL.SharedControls.Download
         {
             try
             {
-                fileNameLabel.Dispatcher.Invoke((Action)(() => { fileNameLabel.Content = FileName; }));
-                var applicationDir = AppDomain.CurrentDomain.BaseDirectory.ToString();
+                fileNameLabel.Dispatcher.Invoke(() => { fileNameLabel.Content = FileName; });
+                var applicationDir = AppDomain.CurrentDomain.BaseDirectory;
                 if (this.RequiredApplicationDir != null)
                 {
                     applicationDir = Directory.GetParent(applicationDir.Remove(applicationDir.Length - 1, 1))?.ToString() + "\\" + RequiredApplicationDir;
@@ -181,12 +181,12 @@ namespace TuningLibrary.BL.SharedControls.Download
             }
             catch
             {
-                this.Dispatcher.Invoke((Action)(() => 
+                this.Dispatcher.Invoke(() => 
                     { 
                         statusLabel.Content = "Failed to download!";
                         MessageBox.Show("Download did not completed successfully. Please try connecting your device again or manually downloading the software from our website.", "Download failure", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         this.Close();
-                    }));
+                    });
             }
 
         }
@@ -196,10 +196,10 @@ namespace TuningLibrary.BL.SharedControls.Download
         {
             try
             {
-                System.Threading.Tasks.Task.Factory.StartNew((Action)(() =>
+                System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     StartDownload();
-                }));
+                });
             }
             catch
             {
