@@ -45,8 +45,6 @@ namespace TuningLibrary.BL.SharedControls.UploadDownload
             if (!allowDownload) downloadButton.Visibility = Visibility.Collapsed;
             if (!allowUpload) uploadButton.Visibility = Visibility.Collapsed;
             if (!allowGraphSave) saveDeviceDataButton.Visibility = Visibility.Collapsed;
-
-            InitializeComponent();
         }
         private void downloadButton_Click(object sender, RoutedEventArgs e)
         {
