@@ -215,7 +215,7 @@ namespace TuningLibrary.BL.SharedControls.StartupMapsSelection
                             {
                                 if (file.Contains(" " + FirmwareNumberLocked.ToString() + " "))
                                 {
-                                    if (HardwareTypeDescription != null && HardwareTypeDescription.ToString().Trim() != "")
+                                    if (HardwareTypeDescription != null && HardwareTypeDescription.Trim() != "")
                                     {
                                         if (file.Contains(HardwareTypeDescription))
                                         {
@@ -230,7 +230,7 @@ namespace TuningLibrary.BL.SharedControls.StartupMapsSelection
                             }
                             else
                             {
-                                if (HardwareTypeDescription != null && HardwareTypeDescription.ToString().Trim() != "")
+                                if (HardwareTypeDescription != null && HardwareTypeDescription.Trim() != "")
                                 {
                                     if (file.Contains(HardwareTypeDescription))
                                     {
