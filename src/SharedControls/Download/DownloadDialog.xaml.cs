@@ -59,23 +59,23 @@ namespace TuningLibrary.BL.SharedControls.Download
         {
             try
             {
-                Dispatcher.Invoke((new Action(() =>
+                Dispatcher.Invoke(() =>
                     {
-                        double bytesIn = double.Parse(e.BytesReceived.ToString());
-                        double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
+                        double bytesIn = e.BytesReceived;
+                        double totalBytes = e.TotalBytesToReceive;
                         double percentage = bytesIn / totalBytes * 100;
-                        sizeLabel.Content = "Downloaded " + (Convert.ToDouble(Convert.ToDouble(e.BytesReceived) / Convert.ToDouble(1048576))).ToString("N2") + "mb of " + (Convert.ToDouble(Convert.ToDouble(e.TotalBytesToReceive) / Convert.ToDouble(1048576))).ToString("N2") + "mb";
+                        sizeLabel.Content = "Downloaded " + (bytesIn / 1048576).ToString("N2") + "mb of " + (totalBytes / 1048576).ToString("N2") + "mb";
                         statusLabel.Content = "Downloading (" + percentage.ToString("N0") + "%)";
                         downloadProgressBar.Value = percentage;
                     }
-                    )));
+                    );
             }
             catch (Exception ex)
             {
-                this.Dispatcher.Invoke((Action)(() =>
+                this.Dispatcher.Invoke(() =>
                     {
                         MessageBox.Show(ex.ToString());
-                    }));
+                    });
             }
         }
 
@@ -85,61 +85,61 @@ namespace TuningLibrary.BL.SharedControls.Download
             {
                 if (e.Cancelled || e.Error != null)
                 {
-                    this.Dispatcher.Invoke((Action)(() =>
+                    this.Dispatcher.Invoke(() =>
                         {
                             statusLabel.Content = "Failed to download!";
                             MessageBox.Show("Download did not completed successfully. Please try connecting your device again or manually downloading the software from our website.", "Download failure", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                             this.Close();
-                        }));
+                        });
                     return;
                 }
 
-                statusLabel.Dispatcher.Invoke((Action)(() => { statusLabel.Content = "Extracting content..."; }));
+                statusLabel.Dispatcher.Invoke(() => { statusLabel.Content = "Extracting content..."; });
 
-                var currentDirExists = AppDomain.CurrentDomain.BaseDirectory.ToString();
+                var applicationDir = AppDomain.CurrentDomain.BaseDirectory;
 
                 if (this.RequiredApplicationDir != null)
                 {
-                    currentDirExists = Directory.GetParent(currentDirExists.Remove(currentDirExists.Length - 1, 1))?.ToString() + "\\" + this.RequiredApplicationDir;
+                    applicationDir = Directory.GetParent(applicationDir.Remove(applicationDir.Length - 1, 1))?.ToString() + "\\" + this.RequiredApplicationDir;
                 }
 
-                using (var archive = System.IO.Compression.ZipFile.OpenRead(currentDirExists + "\\" + DownloadApplicaitonName))
+                using (var archive = System.IO.Compression.ZipFile.OpenRead(applicationDir + "\\" + DownloadApplicaitonName))
                 {
                     foreach (System.IO.Compression.ZipArchiveEntry entry in archive.Entries)
                     {
                         if (entry.FullName.Contains(".exe"))
                         {
-                            if (File.Exists(currentDirExists + "\\" + entry.Name))
+                            if (File.Exists(applicationDir + "\\" + entry.Name))
                             {
-                                File.Delete(currentDirExists + "\\" + entry.Name);
+                                File.Delete(applicationDir + "\\" + entry.Name);
                             }
-                            entry.ExtractToFile(Path.Combine(currentDirExists, entry.Name));
+                            entry.ExtractToFile(Path.Combine(applicationDir, entry.Name));
                         }
                     }
                 }
 
-                statusLabel.Dispatcher.Invoke((Action)(() => { statusLabel.Content = "Finishing process..."; }));
+                statusLabel.Dispatcher.Invoke(() => { statusLabel.Content = "Finishing process..."; });
 
-                if (File.Exists(currentDirExists + "\\" + DownloadApplicaitonName))
+                if (File.Exists(applicationDir + "\\" + DownloadApplicaitonName))
                 {
-                    File.Delete(currentDirExists + "\\" + DownloadApplicaitonName);
+                    File.Delete(applicationDir + "\\" + DownloadApplicaitonName);
                 }
 
-                statusLabel.Dispatcher.Invoke((Action)(() => { statusLabel.Content = "Completed!"; }));
+                statusLabel.Dispatcher.Invoke(() => { statusLabel.Content = "Completed!"; });
 
-                this.Dispatcher.Invoke((Action)(() =>
+                this.Dispatcher.Invoke(() =>
                 {
-                    MessageBox.Show("Download completed successfully." + Environment.NewLine + Environment.NewLine + currentDirExists + "\\" + DownloadApplicaitonName, "Completed", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    MessageBox.Show("Download completed successfully." + Environment.NewLine + Environment.NewLine + applicationDir + "\\" + DownloadApplicaitonName, "Completed", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     this.DialogResult = true;
                     this.Close();
-                }));
+                });
             }
             catch (Exception ex)
             {
-                this.Dispatcher.Invoke((Action)(() =>
+                this.Dispatcher.Invoke(() =>
                 {
                     MessageBox.Show(ex.ToString());
-                }));
+                });
             }
         }
         #endregion
@@ -150,20 +150,20 @@ namespace TuningLibrary.BL.SharedControls.Download
         {
             try
             {
-                fileNameLabel.Dispatcher.Invoke((Action)(() => { fileNameLabel.Content = FileName; }));
-                var currentDirExists = AppDomain.CurrentDomain.BaseDirectory.ToString();
+                fileNameLabel.Dispatcher.Invoke(() => { fileNameLabel.Content = FileName; });
+                var applicationDir = AppDomain.CurrentDomain.BaseDirectory;
                 if (this.RequiredApplicationDir != null)
                 {
-                    currentDirExists = Directory.GetParent(currentDirExists.Remove(currentDirExists.Length - 1, 1))?.ToString() + "\\" + RequiredApplicationDir;
-                    if (currentDirExists != null && currentDirExists != "" && !Directory.Exists(currentDirExists))
+                    applicationDir = Directory.GetParent(applicationDir.Remove(applicationDir.Length - 1, 1))?.ToString() + "\\" + RequiredApplicationDir;
+                    if (applicationDir != null && applicationDir != "" && !Directory.Exists(applicationDir))
                     {
-                        Directory.CreateDirectory(currentDirExists);
+                        Directory.CreateDirectory(applicationDir);
                     }
                 }
 
-                if (File.Exists(currentDirExists + "\\" + DownloadApplicaitonName))
+                if (File.Exists(applicationDir + "\\" + DownloadApplicaitonName))
                 {
-                    File.Delete(currentDirExists + "\\" + DownloadApplicaitonName);
+                    File.Delete(applicationDir + "\\" + DownloadApplicaitonName);
                 }
 
                 var client = new WebClient();
@@ -172,21 +172,21 @@ namespace TuningLibrary.BL.SharedControls.Download
 
                 if (this.RequiredApplicationDir != null)
                 {
-                    client.DownloadFileAsync(new Uri(DownloadFileURL), currentDirExists + "\\" + DownloadApplicaitonName);
+                    client.DownloadFileAsync(new Uri(DownloadFileURL), applicationDir + "\\" + DownloadApplicaitonName);
                 }
                 else
                 {
-                    client.DownloadFileAsync(new Uri(DownloadFileURL), currentDirExists + DownloadApplicaitonName);
+                    client.DownloadFileAsync(new Uri(DownloadFileURL), applicationDir + DownloadApplicaitonName);
                 }
             }
             catch
             {
-                this.Dispatcher.Invoke((Action)(() => 
+                this.Dispatcher.Invoke(() => 
                     { 
                         statusLabel.Content = "Failed to download!";
                         MessageBox.Show("Download did not completed successfully. Please try connecting your device again or manually downloading the software from our website.", "Download failure", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         this.Close();
-                    }));
+                    });
             }
 
         }
@@ -196,10 +196,10 @@ namespace TuningLibrary.BL.SharedControls.Download
         {
             try
             {
-                System.Threading.Tasks.Task.Factory.StartNew((Action)(() =>
+                System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     StartDownload();
-                }));
+                });
             }
             catch
             {

@@ -96,9 +96,8 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                     || m.Groups["name"].ToString().ToLower().Contains(".txt"))
                                 {
                                     string name = m.Groups["name"].ToString();
-                                    string temp = url;
-                                    string uniqueURL = temp;
-                                    if (temp.Substring(temp.Length - 1, 1) == "/")
+                                    string uniqueURL = url;
+                                    if (url.Substring(url.Length - 1, 1) == "/")
                                     {
                                         uniqueURL += name;
                                     }
@@ -107,8 +106,8 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                         uniqueURL += "/" + name;
                                     }
 
-                                    bool pathit = true;
-                                    if (name.ToString().ToLower().Contains(".link"))
+                                    bool addEntry = true;
+                                    if (name.ToLower().Contains(".link"))
                                     {
                                         try
                                         {
@@ -125,23 +124,23 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                                     }
                                                     else
                                                     {
-                                                        pathit = false;
+                                                        addEntry = false;
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    pathit = false;
+                                                    addEntry = false;
                                                 }
                                             }
                                         }
                                         catch
                                         {
-                                            pathit = false;
+                                            addEntry = false;
                                         }
                                     }
-                                    else if (name.ToString().ToLower().Contains(".weblink"))
+                                    else if (name.ToLower().Contains(".weblink"))
                                     {
-                                        pathit = false;
+                                        addEntry = false;
                                         try
                                         {
                                             using (WebClient wc = new WebClient())
@@ -169,7 +168,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                         }
                                     }
 
-                                    if (pathit)
+                                    if (addEntry)
                                     {
                                         if (name.ToLower().Contains(".pdf"))
                                         {
@@ -408,7 +407,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
                                 string name = m.Groups["name"].ToString();
                                 string uniqueURL = url + "/" + name;
 
-                                if (!name.ToString().ToLower().Contains(".link"))
+                                if (!name.ToLower().Contains(".link"))
                                 {
                                     if (name.ToLower().Contains(search.ToLower()))
                                     {
@@ -603,7 +602,7 @@ namespace TuningLibrary.BL.SharedControls.Manual
             return data;
         }
 
-        private void listView_SelectionChanged(object sender, MouseButtonEventArgs e)
+        private void listView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             try
             {
@@ -721,23 +720,23 @@ namespace TuningLibrary.BL.SharedControls.Manual
             try
             {
                 this.listView.SelectedItem = null;
-                if (this.searchTextbox.Text.ToString().Trim() == "")
+                if (this.searchTextbox.Text.Trim() == "")
                 {
                     MessageBox.Show("Please enter a valid search value", "Invalid");
                     return;
                 }
 
-                this.Dispatcher.Invoke(new Action(() =>
+                this.Dispatcher.Invoke(() =>
                 {
                     this.loadingPleaseWaitPanel.Visibility = Visibility.Visible;
                     this.loadingPleaseWaitPanelText.Text = "Searching...";
-                }));
+                });
 
                 this.Title = "Manual - Search";
                 this.backButton.IsEnabled = false;
                 this.homeButton.IsEnabled = true;
                 this.clearButton.IsEnabled = true;
-                string search = this.searchTextbox.Text.ToString().Trim();
+                string search = this.searchTextbox.Text.Trim();
                 Task.Factory.StartNew(() =>
                 {
                     List<TuningLibrary.BL.Entities.FTPData.FTPData> data = this.ListDirectorySearch(this.rootURL, search);
@@ -755,19 +754,19 @@ namespace TuningLibrary.BL.SharedControls.Manual
                             this.resultLabel.Visibility = Visibility.Visible;
                             this.resultLabel.Content = "No data found!";
                         }
-                        this.Dispatcher.Invoke(new Action(() =>
+                        this.Dispatcher.Invoke(() =>
                         {
                             this.loadingPleaseWaitPanel.Visibility = Visibility.Hidden;
-                        }));
+                        });
                     });
                 });
             }
             catch (Exception w)
             {
-                this.Dispatcher.Invoke(new Action(() =>
+                this.Dispatcher.Invoke(() =>
                 {
                     this.loadingPleaseWaitPanel.Visibility = Visibility.Hidden;
-                }));
+                });
                 BL.Factories.Tuning.TuningFactory.LogError(w.ToString());
             }
         }
