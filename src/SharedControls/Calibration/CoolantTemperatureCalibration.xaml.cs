@@ -265,7 +265,7 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         private void hotCalibrationNumericUpDownValueChanged()
         {
-            int metricMultiplyier = 100;
+            int hotCalibrationOffset = 100;
 
             try
             {
@@ -274,7 +274,7 @@ namespace TuningLibrary.BL.SharedControls.Calibration
                     if (this.IsMetric)
                     {
                         // This is the same offset as in setup, e.g. 85 °C is sent as 185.
-                        this.UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(this.hotCalibrationNumericUpDown.Value + metricMultiplyier));
+                        this.UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(this.hotCalibrationNumericUpDown.Value + hotCalibrationOffset));
                     }
                     else
                     {
