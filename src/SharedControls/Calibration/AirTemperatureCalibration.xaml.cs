@@ -26,8 +26,6 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         public AirTemperatureCalibration(Action closeCalibrateDialogCallback, Action<int> updateNTCResistanceCallback, Action<int> updateHotCalibrationCallback, int minNTCResistance, int maxNTCResistance, int ntcResistanceValue, int minHotCalibrationValue, int maxHotCalibrationValue, int hotCalibrationValue, bool isMetric)
         {
-            int multiplier_value = byte_multiplier;
-
             try
             {
                 InitializeComponent();
@@ -39,24 +37,24 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
                 // Limits are set before Value so that the value assigned below lies within the new
                 // range.
-                ntcResistanceNumericUpDown.Minimum = Convert.ToDecimal(minNTCResistance) / multiplier_value;
-                ntcResistanceNumericUpDown.Maximum = Convert.ToDecimal(maxNTCResistance) / multiplier_value;
+                ntcResistanceNumericUpDown.Minimum = Convert.ToDecimal(minNTCResistance) / byte_multiplier;
+                ntcResistanceNumericUpDown.Maximum = Convert.ToDecimal(maxNTCResistance) / byte_multiplier;
 
                 // An out-of-range value is clamped to the nearest limit and reported straight
                 // away, so the owner's stored value matches what the box shows.
                 if (ntcResistanceValue < minNTCResistance)
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(minNTCResistance) / multiplier_value;
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * multiplier_value));
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(minNTCResistance) / byte_multiplier;
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * byte_multiplier));
                 }
                 else if (ntcResistanceValue > maxNTCResistance)
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(maxNTCResistance) / multiplier_value;
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * multiplier_value));
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(maxNTCResistance) / byte_multiplier;
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * byte_multiplier));
                 }
                 else
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(ntcResistanceValue) / multiplier_value;
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(ntcResistanceValue) / byte_multiplier;
                 }
 
                 // When both limits equal 255, the hot calibration box is hidden and its value is
@@ -139,26 +137,24 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         /// </summary>
         public void Rebind(int minNTCResistance, int maxNTCResistance, int ntcResistanceValue, int minHotCalibrationValue, int maxHotCalibrationValue, int hotCalibrationValue)
         {
-            int multiplier_value = byte_multiplier;
-
             try
             {
-                ntcResistanceNumericUpDown.Minimum = Convert.ToDecimal(minNTCResistance) / multiplier_value;
-                ntcResistanceNumericUpDown.Maximum = Convert.ToDecimal(maxNTCResistance) / multiplier_value;
+                ntcResistanceNumericUpDown.Minimum = Convert.ToDecimal(minNTCResistance) / byte_multiplier;
+                ntcResistanceNumericUpDown.Maximum = Convert.ToDecimal(maxNTCResistance) / byte_multiplier;
 
                 if (ntcResistanceValue < minNTCResistance)
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(minNTCResistance) / multiplier_value;
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * multiplier_value));
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(minNTCResistance) / byte_multiplier;
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * byte_multiplier));
                 }
                 else if (ntcResistanceValue > maxNTCResistance)
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(maxNTCResistance) / multiplier_value;
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * multiplier_value));
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(maxNTCResistance) / byte_multiplier;
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * byte_multiplier));
                 }
                 else
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(ntcResistanceValue) / multiplier_value;
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(ntcResistanceValue) / byte_multiplier;
                 }
 
                 if (minHotCalibrationValue == 255 && maxHotCalibrationValue == 255)
@@ -223,8 +219,6 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         private void ntcResistanceNumericUpDownValueChanged()
         {
-            int multiplier_value = byte_multiplier;
-
             try
             {
                 // Events that arrive before construction has finished are ignored; only the
@@ -233,7 +227,7 @@ namespace TuningLibrary.BL.SharedControls.Calibration
                 {
                     // Convert.ToInt32 rounds halves to even, so a typed 23.55 reports 236 and
                     // 23.45 reports 234. An empty box gives a null Value and is not reported.
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * multiplier_value));
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * byte_multiplier));
                 }
 
             }
