@@ -15,7 +15,7 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         /// Persisted NTC resistance is stored in tenths and shown divided by this factor, so a
         /// stored 235 appears as 23.5 and is reported back as 235.
         /// </summary>
-        private const int byte_multiplier = 10;
+        private const int ntc_resistance_multiplier = 10;
         /// <summary>
         /// Persisted hot calibration values carry this offset, so a stored 125 is shown as 25 °C
         /// and 25 °C is reported back as 125.
@@ -37,24 +37,24 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
                 // Limits are set before Value so that the value assigned below lies within the new
                 // range.
-                ntcResistanceNumericUpDown.Minimum = Convert.ToDecimal(minNTCResistance) / byte_multiplier;
-                ntcResistanceNumericUpDown.Maximum = Convert.ToDecimal(maxNTCResistance) / byte_multiplier;
+                ntcResistanceNumericUpDown.Minimum = Convert.ToDecimal(minNTCResistance) / ntc_resistance_multiplier;
+                ntcResistanceNumericUpDown.Maximum = Convert.ToDecimal(maxNTCResistance) / ntc_resistance_multiplier;
 
                 // An out-of-range value is clamped to the nearest limit and reported straight
                 // away, so the owner's stored value matches what the box shows.
                 if (ntcResistanceValue < minNTCResistance)
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(minNTCResistance) / byte_multiplier;
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * byte_multiplier));
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(minNTCResistance) / ntc_resistance_multiplier;
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * ntc_resistance_multiplier));
                 }
                 else if (ntcResistanceValue > maxNTCResistance)
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(maxNTCResistance) / byte_multiplier;
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * byte_multiplier));
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(maxNTCResistance) / ntc_resistance_multiplier;
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * ntc_resistance_multiplier));
                 }
                 else
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(ntcResistanceValue) / byte_multiplier;
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(ntcResistanceValue) / ntc_resistance_multiplier;
                 }
 
                 // When both limits equal 255, the hot calibration box is hidden and its value is
@@ -139,22 +139,22 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         {
             try
             {
-                ntcResistanceNumericUpDown.Minimum = Convert.ToDecimal(minNTCResistance) / byte_multiplier;
-                ntcResistanceNumericUpDown.Maximum = Convert.ToDecimal(maxNTCResistance) / byte_multiplier;
+                ntcResistanceNumericUpDown.Minimum = Convert.ToDecimal(minNTCResistance) / ntc_resistance_multiplier;
+                ntcResistanceNumericUpDown.Maximum = Convert.ToDecimal(maxNTCResistance) / ntc_resistance_multiplier;
 
                 if (ntcResistanceValue < minNTCResistance)
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(minNTCResistance) / byte_multiplier;
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * byte_multiplier));
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(minNTCResistance) / ntc_resistance_multiplier;
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * ntc_resistance_multiplier));
                 }
                 else if (ntcResistanceValue > maxNTCResistance)
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(maxNTCResistance) / byte_multiplier;
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * byte_multiplier));
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(maxNTCResistance) / ntc_resistance_multiplier;
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * ntc_resistance_multiplier));
                 }
                 else
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(ntcResistanceValue) / byte_multiplier;
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(ntcResistanceValue) / ntc_resistance_multiplier;
                 }
 
                 if (minHotCalibrationValue == 255 && maxHotCalibrationValue == 255)
@@ -227,7 +227,7 @@ namespace TuningLibrary.BL.SharedControls.Calibration
                 {
                     // Convert.ToInt32 rounds halves to even, so a typed 23.55 reports 236 and
                     // 23.45 reports 234. An empty box gives a null Value and is not reported.
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * byte_multiplier));
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * ntc_resistance_multiplier));
                 }
 
             }
