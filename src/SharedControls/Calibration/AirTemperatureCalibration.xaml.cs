@@ -20,7 +20,7 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         /// Persisted hot calibration values carry this offset, so a stored 125 is shown as 25 °C
         /// and 25 °C is reported back as 125.
         /// </summary>
-        private const int minimum_persisted_range_value = 100;
+        private const int hot_calibration_offset = 100;
 
         private bool LoadCompleted = false;
 
@@ -73,47 +73,47 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
                         // The limits are stored with the offset, so it is removed here to set the
                         // range in degrees Celsius.
-                        hotCalibrationNumericUpDown.Minimum = minHotCalibrationValue - minimum_persisted_range_value;
-                        hotCalibrationNumericUpDown.Maximum = maxHotCalibrationValue - minimum_persisted_range_value;
+                        hotCalibrationNumericUpDown.Minimum = minHotCalibrationValue - hot_calibration_offset;
+                        hotCalibrationNumericUpDown.Maximum = maxHotCalibrationValue - hot_calibration_offset;
 
                         if (hotCalibrationValue < minHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = minHotCalibrationValue - minimum_persisted_range_value;
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = minHotCalibrationValue - hot_calibration_offset;
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + hot_calibration_offset);
                         }
                         else if (hotCalibrationValue > maxHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = maxHotCalibrationValue - minimum_persisted_range_value;
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = maxHotCalibrationValue - hot_calibration_offset;
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + hot_calibration_offset);
                         }
                         else
                         {
-                            hotCalibrationNumericUpDown.Value = hotCalibrationValue - minimum_persisted_range_value;
+                            hotCalibrationNumericUpDown.Value = hotCalibrationValue - hot_calibration_offset;
                         }
                     }
                     else
                     {
                         valueTypeNameLabel.Content = "°F";
 
-                        hotCalibrationNumericUpDown.Minimum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - minimum_persisted_range_value));
-                        hotCalibrationNumericUpDown.Maximum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - minimum_persisted_range_value));
+                        hotCalibrationNumericUpDown.Minimum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - hot_calibration_offset));
+                        hotCalibrationNumericUpDown.Maximum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - hot_calibration_offset));
 
                         if (hotCalibrationValue < minHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - minimum_persisted_range_value));
+                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - hot_calibration_offset));
                             // The clamped Fahrenheit value is turned back into Celsius and rounded
                             // by Convert.ToInt32 before the offset is added, so the reported value
                             // depends on that rounding.
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + minimum_persisted_range_value);
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + hot_calibration_offset);
                         }
                         else if (hotCalibrationValue > maxHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - minimum_persisted_range_value));
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - hot_calibration_offset));
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + hot_calibration_offset);
                         }
                         else
                         {
-                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(hotCalibrationValue - minimum_persisted_range_value));
+                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(hotCalibrationValue - hot_calibration_offset));
                         }
                     }
                 }
@@ -169,44 +169,44 @@ namespace TuningLibrary.BL.SharedControls.Calibration
                     {
                         valueTypeNameLabel.Content = "°C";
 
-                        hotCalibrationNumericUpDown.Minimum = minHotCalibrationValue - minimum_persisted_range_value;
-                        hotCalibrationNumericUpDown.Maximum = maxHotCalibrationValue - minimum_persisted_range_value;
+                        hotCalibrationNumericUpDown.Minimum = minHotCalibrationValue - hot_calibration_offset;
+                        hotCalibrationNumericUpDown.Maximum = maxHotCalibrationValue - hot_calibration_offset;
 
                         if (hotCalibrationValue < minHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = minHotCalibrationValue - minimum_persisted_range_value;
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = minHotCalibrationValue - hot_calibration_offset;
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + hot_calibration_offset);
                         }
                         else if (hotCalibrationValue > maxHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = maxHotCalibrationValue - minimum_persisted_range_value;
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = maxHotCalibrationValue - hot_calibration_offset;
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + hot_calibration_offset);
                         }
                         else
                         {
-                            hotCalibrationNumericUpDown.Value = hotCalibrationValue - minimum_persisted_range_value;
+                            hotCalibrationNumericUpDown.Value = hotCalibrationValue - hot_calibration_offset;
                         }
                     }
                     else
                     {
                         valueTypeNameLabel.Content = "°F";
 
-                        hotCalibrationNumericUpDown.Minimum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - minimum_persisted_range_value));
-                        hotCalibrationNumericUpDown.Maximum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - minimum_persisted_range_value));
+                        hotCalibrationNumericUpDown.Minimum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - hot_calibration_offset));
+                        hotCalibrationNumericUpDown.Maximum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - hot_calibration_offset));
 
                         if (hotCalibrationValue < minHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - minimum_persisted_range_value));
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - hot_calibration_offset));
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + hot_calibration_offset);
                         }
                         else if (hotCalibrationValue > maxHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - minimum_persisted_range_value));
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - hot_calibration_offset));
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + hot_calibration_offset);
                         }
                         else
                         {
-                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(hotCalibrationValue - minimum_persisted_range_value));
+                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(hotCalibrationValue - hot_calibration_offset));
                         }
                     }
                 }
@@ -247,13 +247,13 @@ namespace TuningLibrary.BL.SharedControls.Calibration
                     {
                         // The offset is added before conversion. An empty box gives a null Value
                         // and is not reported in either unit.
-                        UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value + minimum_persisted_range_value));
+                        UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value + hot_calibration_offset));
                     }
                     else
                     {
                         // In Fahrenheit mode, the Celsius value is rounded to a whole degree
                         // before the offset is added.
-                        UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + minimum_persisted_range_value);
+                        UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + hot_calibration_offset);
                     }
                 }
             }
