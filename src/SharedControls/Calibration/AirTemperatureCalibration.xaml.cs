@@ -15,19 +15,17 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         /// Persisted NTC resistance is stored in tenths and shown divided by this factor, so a
         /// stored 235 appears as 23.5 and is reported back as 235.
         /// </summary>
-        private const int byte_multiplier = 10;
+        private const int ntc_resistance_multiplier = 10;
         /// <summary>
         /// Persisted hot calibration values carry this offset, so a stored 125 is shown as 25 °C
         /// and 25 °C is reported back as 125.
         /// </summary>
-        private const int minimum_persisted_range_value = 100;
+        private const int hot_calibration_offset = 100;
 
         private bool LoadCompleted = false;
 
         public AirTemperatureCalibration(Action closeCalibrateDialogCallback, Action<int> updateNTCResistanceCallback, Action<int> updateHotCalibrationCallback, int minNTCResistance, int maxNTCResistance, int ntcResistanceValue, int minHotCalibrationValue, int maxHotCalibrationValue, int hotCalibrationValue, bool isMetric)
         {
-            int multiplier_value = byte_multiplier;
-
             try
             {
                 InitializeComponent();
@@ -39,24 +37,24 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
                 // Limits are set before Value so that the value assigned below lies within the new
                 // range.
-                ntcResistanceNumericUpDown.Minimum = Convert.ToDecimal(minNTCResistance) / multiplier_value;
-                ntcResistanceNumericUpDown.Maximum = Convert.ToDecimal(maxNTCResistance) / multiplier_value;
+                ntcResistanceNumericUpDown.Minimum = Convert.ToDecimal(minNTCResistance) / ntc_resistance_multiplier;
+                ntcResistanceNumericUpDown.Maximum = Convert.ToDecimal(maxNTCResistance) / ntc_resistance_multiplier;
 
                 // An out-of-range value is clamped to the nearest limit and reported straight
                 // away, so the owner's stored value matches what the box shows.
                 if (ntcResistanceValue < minNTCResistance)
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(minNTCResistance) / multiplier_value;
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * multiplier_value));
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(minNTCResistance) / ntc_resistance_multiplier;
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * ntc_resistance_multiplier));
                 }
                 else if (ntcResistanceValue > maxNTCResistance)
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(maxNTCResistance) / multiplier_value;
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * multiplier_value));
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(maxNTCResistance) / ntc_resistance_multiplier;
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * ntc_resistance_multiplier));
                 }
                 else
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(ntcResistanceValue) / multiplier_value;
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(ntcResistanceValue) / ntc_resistance_multiplier;
                 }
 
                 // When both limits equal 255, the hot calibration box is hidden and its value is
@@ -75,47 +73,47 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
                         // The limits are stored with the offset, so it is removed here to set the
                         // range in degrees Celsius.
-                        hotCalibrationNumericUpDown.Minimum = minHotCalibrationValue - minimum_persisted_range_value;
-                        hotCalibrationNumericUpDown.Maximum = maxHotCalibrationValue - minimum_persisted_range_value;
+                        hotCalibrationNumericUpDown.Minimum = minHotCalibrationValue - hot_calibration_offset;
+                        hotCalibrationNumericUpDown.Maximum = maxHotCalibrationValue - hot_calibration_offset;
 
                         if (hotCalibrationValue < minHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = minHotCalibrationValue - minimum_persisted_range_value;
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = minHotCalibrationValue - hot_calibration_offset;
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + hot_calibration_offset);
                         }
                         else if (hotCalibrationValue > maxHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = maxHotCalibrationValue - minimum_persisted_range_value;
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = maxHotCalibrationValue - hot_calibration_offset;
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + hot_calibration_offset);
                         }
                         else
                         {
-                            hotCalibrationNumericUpDown.Value = hotCalibrationValue - minimum_persisted_range_value;
+                            hotCalibrationNumericUpDown.Value = hotCalibrationValue - hot_calibration_offset;
                         }
                     }
                     else
                     {
                         valueTypeNameLabel.Content = "°F";
 
-                        hotCalibrationNumericUpDown.Minimum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - minimum_persisted_range_value));
-                        hotCalibrationNumericUpDown.Maximum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - minimum_persisted_range_value));
+                        hotCalibrationNumericUpDown.Minimum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - hot_calibration_offset));
+                        hotCalibrationNumericUpDown.Maximum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - hot_calibration_offset));
 
                         if (hotCalibrationValue < minHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - minimum_persisted_range_value));
+                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - hot_calibration_offset));
                             // The clamped Fahrenheit value is turned back into Celsius and rounded
                             // by Convert.ToInt32 before the offset is added, so the reported value
                             // depends on that rounding.
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + minimum_persisted_range_value);
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + hot_calibration_offset);
                         }
                         else if (hotCalibrationValue > maxHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - minimum_persisted_range_value));
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - hot_calibration_offset));
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + hot_calibration_offset);
                         }
                         else
                         {
-                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(hotCalibrationValue - minimum_persisted_range_value));
+                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(hotCalibrationValue - hot_calibration_offset));
                         }
                     }
                 }
@@ -139,26 +137,24 @@ namespace TuningLibrary.BL.SharedControls.Calibration
         /// </summary>
         public void Rebind(int minNTCResistance, int maxNTCResistance, int ntcResistanceValue, int minHotCalibrationValue, int maxHotCalibrationValue, int hotCalibrationValue)
         {
-            int multiplier_value = byte_multiplier;
-
             try
             {
-                ntcResistanceNumericUpDown.Minimum = Convert.ToDecimal(minNTCResistance) / multiplier_value;
-                ntcResistanceNumericUpDown.Maximum = Convert.ToDecimal(maxNTCResistance) / multiplier_value;
+                ntcResistanceNumericUpDown.Minimum = Convert.ToDecimal(minNTCResistance) / ntc_resistance_multiplier;
+                ntcResistanceNumericUpDown.Maximum = Convert.ToDecimal(maxNTCResistance) / ntc_resistance_multiplier;
 
                 if (ntcResistanceValue < minNTCResistance)
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(minNTCResistance) / multiplier_value;
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * multiplier_value));
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(minNTCResistance) / ntc_resistance_multiplier;
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * ntc_resistance_multiplier));
                 }
                 else if (ntcResistanceValue > maxNTCResistance)
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(maxNTCResistance) / multiplier_value;
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * multiplier_value));
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(maxNTCResistance) / ntc_resistance_multiplier;
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * ntc_resistance_multiplier));
                 }
                 else
                 {
-                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(ntcResistanceValue) / multiplier_value;
+                    ntcResistanceNumericUpDown.Value = Convert.ToDecimal(ntcResistanceValue) / ntc_resistance_multiplier;
                 }
 
                 if (minHotCalibrationValue == 255 && maxHotCalibrationValue == 255)
@@ -173,44 +169,44 @@ namespace TuningLibrary.BL.SharedControls.Calibration
                     {
                         valueTypeNameLabel.Content = "°C";
 
-                        hotCalibrationNumericUpDown.Minimum = minHotCalibrationValue - minimum_persisted_range_value;
-                        hotCalibrationNumericUpDown.Maximum = maxHotCalibrationValue - minimum_persisted_range_value;
+                        hotCalibrationNumericUpDown.Minimum = minHotCalibrationValue - hot_calibration_offset;
+                        hotCalibrationNumericUpDown.Maximum = maxHotCalibrationValue - hot_calibration_offset;
 
                         if (hotCalibrationValue < minHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = minHotCalibrationValue - minimum_persisted_range_value;
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = minHotCalibrationValue - hot_calibration_offset;
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + hot_calibration_offset);
                         }
                         else if (hotCalibrationValue > maxHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = maxHotCalibrationValue - minimum_persisted_range_value;
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = maxHotCalibrationValue - hot_calibration_offset;
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value) + hot_calibration_offset);
                         }
                         else
                         {
-                            hotCalibrationNumericUpDown.Value = hotCalibrationValue - minimum_persisted_range_value;
+                            hotCalibrationNumericUpDown.Value = hotCalibrationValue - hot_calibration_offset;
                         }
                     }
                     else
                     {
                         valueTypeNameLabel.Content = "°F";
 
-                        hotCalibrationNumericUpDown.Minimum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - minimum_persisted_range_value));
-                        hotCalibrationNumericUpDown.Maximum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - minimum_persisted_range_value));
+                        hotCalibrationNumericUpDown.Minimum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - hot_calibration_offset));
+                        hotCalibrationNumericUpDown.Maximum = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - hot_calibration_offset));
 
                         if (hotCalibrationValue < minHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - minimum_persisted_range_value));
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(minHotCalibrationValue - hot_calibration_offset));
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + hot_calibration_offset);
                         }
                         else if (hotCalibrationValue > maxHotCalibrationValue)
                         {
-                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - minimum_persisted_range_value));
-                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + minimum_persisted_range_value);
+                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(maxHotCalibrationValue - hot_calibration_offset));
+                            UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + hot_calibration_offset);
                         }
                         else
                         {
-                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(hotCalibrationValue - minimum_persisted_range_value));
+                            hotCalibrationNumericUpDown.Value = Convert.ToDecimal(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesFerenheit(hotCalibrationValue - hot_calibration_offset));
                         }
                     }
                 }
@@ -223,8 +219,6 @@ namespace TuningLibrary.BL.SharedControls.Calibration
 
         private void ntcResistanceNumericUpDownValueChanged()
         {
-            int multiplier_value = byte_multiplier;
-
             try
             {
                 // Events that arrive before construction has finished are ignored; only the
@@ -233,7 +227,7 @@ namespace TuningLibrary.BL.SharedControls.Calibration
                 {
                     // Convert.ToInt32 rounds halves to even, so a typed 23.55 reports 236 and
                     // 23.45 reports 234. An empty box gives a null Value and is not reported.
-                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * multiplier_value));
+                    UpdateNTCResistanceCallback.Invoke(Convert.ToInt32(ntcResistanceNumericUpDown.Value * ntc_resistance_multiplier));
                 }
 
             }
@@ -253,13 +247,13 @@ namespace TuningLibrary.BL.SharedControls.Calibration
                     {
                         // The offset is added before conversion. An empty box gives a null Value
                         // and is not reported in either unit.
-                        UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value + minimum_persisted_range_value));
+                        UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(hotCalibrationNumericUpDown.Value + hot_calibration_offset));
                     }
                     else
                     {
                         // In Fahrenheit mode, the Celsius value is rounded to a whole degree
                         // before the offset is added.
-                        UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + minimum_persisted_range_value);
+                        UpdateHotCalibrationCallback.Invoke(Convert.ToInt32(TuningLibrary.BL.Methods.CalculationMethods.ToDegreesCelcius(Convert.ToDouble(hotCalibrationNumericUpDown.Value))) + hot_calibration_offset);
                     }
                 }
             }
