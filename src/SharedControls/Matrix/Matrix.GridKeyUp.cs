@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.Windows;
 using Infragistics.Windows.Editors;
 using System.Windows.Threading;
+using TuningLibrary.BL.Entities.Hotkey;
 using TuningLibrary.BL.Entities.MatrixData;
 using Infragistics.Documents.Excel;
 using TuningLibrary.BL.Factories.Tuning;
@@ -32,10 +33,10 @@ namespace TuningLibrary.BL.SharedControls.Matrix
             {
                 // Holds which single modifier is down: 0 none, 1 Alt, 2 Control, 3 Shift. It is
                 // matched against the Action of each entry in ApplicationSystemKeys.SystemKeys.
-                int isAltPressed = 0;
+                int actionKey = 0;
                 // Stays 0 when no entry matches, and 0 is never a commit code. Unmapped keys can
                 // therefore only act through the Enter and arrow paths.
-                int value = 0;
+                int code = 0;
                 // While Alt is held, WPF reports the key as Key.System and puts the real key in
                 // SystemKey. Without this, no Alt combination could match a mapped key.
                 Key key = e.Key == Key.System ? e.SystemKey : e.Key;
@@ -45,25 +46,25 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                 // plain key.
                 if (Keyboard.Modifiers.Equals(ModifierKeys.Alt))
                 {
-                    isAltPressed = 1;
+                    actionKey = (int)ActionKeys.ActionKeyAlt;
                 }
                 else if (Keyboard.Modifiers.Equals(ModifierKeys.Control))
                 {
-                    isAltPressed = 2;
+                    actionKey = (int)ActionKeys.ActionKeyControl;
                 }
                 else if (Keyboard.Modifiers.Equals(ModifierKeys.Shift))
                 {
-                    isAltPressed = 3;
+                    actionKey = (int)ActionKeys.ActionKeyShift;
                 }
 
                 // Keys are compared by name, case-insensitively, together with the modifier code.
                 // Example: an entry for F5 with Action 2 is hit by Ctrl+F5, but not by F5 alone.
                 // Ctrl+Shift+F5 is looked up as plain F5.
-                if (ApplicationSystemKeys.SystemKeys.Exists(k => k.Key.ToString().ToLower().Equals(key.ToString().ToLower()) && k.Action.Equals(isAltPressed)))
+                if (ApplicationSystemKeys.SystemKeys.Exists(k => k.Key.ToString().ToLower().Equals(key.ToString().ToLower()) && k.Action.Equals(actionKey)))
                 {
                     // Find returns the first match, so when the same key and modifier are mapped
                     // twice the earliest entry's Code wins.
-                    value = ApplicationSystemKeys.SystemKeys.Find(k => k.Key.ToString().ToLower().Equals(key.ToString().ToLower()) && k.Action.Equals(isAltPressed)).Code;
+                    code = ApplicationSystemKeys.SystemKeys.Find(k => k.Key.ToString().ToLower().Equals(key.ToString().ToLower()) && k.Action.Equals(actionKey)).Code;
                 }
 
                 // LockIndex above -1 means a field or record is locked; which one depends on
@@ -73,7 +74,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                 {
                     // Only codes 110 and 111 commit here. Any other key goes to the Enter and
                     // arrow handling in the else branch below.
-                    if (value == 110 || value == 111)
+                    if (code == (int)SystemKeys.PageUp || code == (int)SystemKeys.PageDown)
                     {
                         // Range shapes by TuningMatrixIndex, all including the active cell. 0 is
                         // the active cell. 1 is the locked field or record. 2 and 3 are the active
@@ -994,7 +995,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     {
                         case 0:
                             {
-                                if (value == 110 || value == 111)
+                                if (code == (int)SystemKeys.PageUp || code == (int)SystemKeys.PageDown)
                                 {
                                     // Field 0 is never committed in this branch, unlike the locked
                                     // case 0. A commit code pressed on field 0 still marks the key
@@ -1015,7 +1016,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         // the same as Enter under case 7.
                         case 1:
                             {
-                                if (value == 110 || value == 111)
+                                if (code == (int)SystemKeys.PageUp || code == (int)SystemKeys.PageDown)
                                 {
                                     updatePoints = new List<DataPoint3D>();
 
@@ -1043,7 +1044,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         // the examples there.
                         case 2:
                             {
-                                if (value == 110 || value == 111)
+                                if (code == (int)SystemKeys.PageUp || code == (int)SystemKeys.PageDown)
                                 {
                                     updatePoints = new List<DataPoint3D>();
 
@@ -1078,7 +1079,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                             break;
                         case 3:
                             {
-                                if (value == 110 || value == 111)
+                                if (code == (int)SystemKeys.PageUp || code == (int)SystemKeys.PageDown)
                                 {
                                     updatePoints = new List<DataPoint3D>();
 
@@ -1113,7 +1114,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                             break;
                         case 4:
                             {
-                                if (value == 110 || value == 111)
+                                if (code == (int)SystemKeys.PageUp || code == (int)SystemKeys.PageDown)
                                 {
                                     updatePoints = new List<DataPoint3D>();
                                     foreach (var record in matrixGrid.Records)
@@ -1145,7 +1146,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
 
                         case 5:
                             {
-                                if (value == 110 || value == 111)
+                                if (code == (int)SystemKeys.PageUp || code == (int)SystemKeys.PageDown)
                                 {
                                     updatePoints = new List<DataPoint3D>();
                                     foreach (var record in matrixGrid.Records)
@@ -1176,7 +1177,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                             break;
                         case 6:
                             {
-                                if (value == 110 || value == 111)
+                                if (code == (int)SystemKeys.PageUp || code == (int)SystemKeys.PageDown)
                                 {
                                     // When RealTimeActive is set, a commit code takes only the
                                     // active cell and the selection is ignored. Otherwise the
@@ -1217,7 +1218,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         // Same commit-code handling as case 6, plus the Enter path below.
                         case 7:
                             {
-                                if (value == 110 || value == 111)
+                                if (code == (int)SystemKeys.PageUp || code == (int)SystemKeys.PageDown)
                                 {
                                     if (!MatrixDataViewModel.RealTimeActive)
                                     {
@@ -1279,7 +1280,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                             break;
                         case 8:
                             {
-                                if (value == 110 || value == 111)
+                                if (code == (int)SystemKeys.PageUp || code == (int)SystemKeys.PageDown)
                                 {
                                     updatePoints = new List<DataPoint3D>();
                                     foreach (DataRecord record in matrixGrid.Records)
@@ -1310,7 +1311,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                             break;
                         case 9:
                             {
-                                if (value == 110 || value == 111)
+                                if (code == (int)SystemKeys.PageUp || code == (int)SystemKeys.PageDown)
                                 {
                                     updatePoints = new List<DataPoint3D>();
                                     foreach (DataRecord record in matrixGrid.Records)
