@@ -53,11 +53,11 @@ namespace TuningLibrary.BL.Entities.MatrixData
             if (matrixMode == 0)
             {
                 xInterval = rpmInterval;
-                yInterval = Math.Round(Convert.ToDouble(maxValue / Convert.ToDouble(matrixSize - 1)), 2);
+                yInterval = Math.Round(maxValue / Convert.ToDouble(matrixSize - 1), 2);
             }
             else
             {
-                xInterval = Math.Round(Convert.ToDouble(maxValue / Convert.ToDouble(matrixSize - 1)), 2);
+                xInterval = Math.Round(maxValue / Convert.ToDouble(matrixSize - 1), 2);
                 yInterval = rpmInterval;
             }
 
@@ -81,8 +81,8 @@ namespace TuningLibrary.BL.Entities.MatrixData
 
                     // Y is flipped so that row 0 gets the largest Y. With matrixSize 11 and a step
                     // of 10, row 3 lands at 100 - 30 = 70.
-                    newPoint.Y = Math.Round(Convert.ToDouble(((matrixSize - 1) * yInterval)
-                        - Convert.ToDouble(yInterval * Convert.ToDouble(point.Y))), 2);
+                    newPoint.Y = Math.Round(((matrixSize - 1) * yInterval)
+                        - (yInterval * point.Y), 2);
                     newPoint.Z = point.Z;
                     newPoint.Index = point.Index;
                     this.DataPoints.Add(newPoint);
@@ -97,8 +97,8 @@ namespace TuningLibrary.BL.Entities.MatrixData
                     newPoint.X = Math.Abs(point.X - 1) * xInterval;
 
                     // This is the same mapping as mode 0, except that Y is not rounded here.
-                    newPoint.Y = Convert.ToDouble(((matrixSize - 1) * yInterval)
-                        - Convert.ToDouble(yInterval * Convert.ToDouble(point.Y)));
+                    newPoint.Y = ((matrixSize - 1) * yInterval)
+                        - (yInterval * point.Y);
                     newPoint.Z = point.Z;
                     newPoint.Index = point.Index;
                     this.DataPoints.Add(newPoint);

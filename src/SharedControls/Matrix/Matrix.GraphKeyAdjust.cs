@@ -98,7 +98,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                     if (testDataPoint != null)
                                     {
-                                        testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                        testDataPoint.Z = cell.Y;
                                         updatePoints.Add(testDataPoint);
                                     }
                                     // Only the first cell at the marker's X changes on each key
@@ -135,7 +135,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                         if (testDataPoint != null)
                                         {
-                                            testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                            testDataPoint.Z = cell.Y;
                                             MatrixData[cell.Index].Z = cell.Y;
                                             updatePoints.Add(testDataPoint);
                                         }
@@ -164,7 +164,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                     if (testDataPoint != null)
                                     {
-                                        testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                        testDataPoint.Z = cell.Y;
                                         MatrixData[cell.Index].Z = cell.Y;
                                         updatePoints.Add(testDataPoint);
                                     }
@@ -192,7 +192,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                     if (testDataPoint != null)
                                     {
-                                        testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                        testDataPoint.Z = cell.Y;
                                         MatrixData[cell.Index].Z = cell.Y;
                                         updatePoints.Add(testDataPoint);
                                     }
@@ -229,7 +229,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                             DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                             if (testDataPoint != null)
                                             {
-                                                testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                                testDataPoint.Z = cell.Y;
                                                 MatrixData[cell.Index].Z = cell.Y;
                                                 updatePoints.Add(testDataPoint);
                                             }
@@ -265,7 +265,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                             DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                             if (testDataPoint != null)
                                             {
-                                                testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                                testDataPoint.Z = cell.Y;
                                                 MatrixData[cell.Index].Z = cell.Y;
                                                 updatePoints.Add(testDataPoint);
                                             }
@@ -302,7 +302,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                         if (testDataPoint != null)
                                         {
-                                            testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                            testDataPoint.Z = cell.Y;
                                             MatrixData[cell.Index].Z = cell.Y;
                                             updatePoints.Add(testDataPoint);
                                         }
@@ -337,7 +337,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                             DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                             if (testDataPoint != null)
                                             {
-                                                testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                                testDataPoint.Z = cell.Y;
                                                 MatrixData[cell.Index].Z = cell.Y;
                                                 updatePoints.Add(testDataPoint);
                                             }
@@ -373,7 +373,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                             DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                             if (testDataPoint != null)
                                             {
-                                                testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                                testDataPoint.Z = cell.Y;
                                                 MatrixData[cell.Index].Z = cell.Y;
                                                 updatePoints.Add(testDataPoint);
                                             }
@@ -417,7 +417,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                     if (testDataPoint != null)
                                     {
-                                        testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                        testDataPoint.Z = cell.Y;
                                         updatePoints.Add(testDataPoint);
                                     }
                                     // Only the first matching cell changes.
@@ -449,7 +449,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                         if(testDataPoint != null)
                                         {
-                                            testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                            testDataPoint.Z = cell.Y;
                                             MatrixData[cell.Index].Z = cell.Y;
                                             updatePoints.Add(testDataPoint);
                                         }
@@ -479,7 +479,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                     if (testDataPoint != null)
                                     {
-                                        testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                        testDataPoint.Z = cell.Y;
                                         MatrixData[cell.Index].Z = cell.Y;
                                         updatePoints.Add(testDataPoint);
                                     }
@@ -508,7 +508,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                     if (testDataPoint != null)
                                     {
-                                        testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                        testDataPoint.Z = cell.Y;
                                         MatrixData[cell.Index].Z = cell.Y;
                                         updatePoints.Add(testDataPoint);
                                     }
@@ -543,7 +543,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                             DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                             if (testDataPoint != null)
                                             {
-                                                testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                                testDataPoint.Z = cell.Y;
                                                 MatrixData[cell.Index].Z = cell.Y;
                                                 updatePoints.Add(testDataPoint);
                                             }
@@ -578,7 +578,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                             DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                             if (testDataPoint != null)
                                             {
-                                                testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                                testDataPoint.Z = cell.Y;
                                                 MatrixData[cell.Index].Z = cell.Y;
                                                 updatePoints.Add(testDataPoint);
                                             }
@@ -608,7 +608,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                         if (testDataPoint != null)
                                         {
-                                            testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                            testDataPoint.Z = cell.Y;
                                             MatrixData[cell.Index].Z = cell.Y;
                                             updatePoints.Add(testDataPoint);
                                         }
@@ -643,7 +643,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                             DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                             if (testDataPoint != null)
                                             {
-                                                testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                                testDataPoint.Z = cell.Y;
                                                 MatrixData[cell.Index].Z = cell.Y;
                                                 updatePoints.Add(testDataPoint);
                                             }
@@ -678,7 +678,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                             DataPoint3D testDataPoint = GetMatrixPointByIndex(cell.Index);
                                             if (testDataPoint != null)
                                             {
-                                                testDataPoint.Z = Convert.ToDouble(cell.Y);
+                                                testDataPoint.Z = cell.Y;
                                                 MatrixData[cell.Index].Z = cell.Y;
                                                 updatePoints.Add(testDataPoint);
                                             }

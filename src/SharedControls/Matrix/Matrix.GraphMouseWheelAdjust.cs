@@ -69,7 +69,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                 // point. MatrixData must hold an entry at dataPoint.Index. The
                                 // entry is queued in updatePoints, so the caller sees a change.
                                 MatrixData[dataPoint.Index].Z = dataPoint.Y;
-                                UpdateSinglePoint(dataPoint.Index, Convert.ToDouble(dataPoint.Y));
+                                UpdateSinglePoint(dataPoint.Index, dataPoint.Y);
                                 updatePoints.Add(MatrixData[dataPoint.Index]);
                                 break;
                             }
@@ -112,7 +112,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     {
                                         // Both the looked-up point and the MatrixData entry
                                         // receive the new value before the point is queued.
-                                        pt.Z = Convert.ToDouble(dataPoint.Y);
+                                        pt.Z = dataPoint.Y;
                                         MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                         updatePoints.Add(pt);
                                     }
@@ -141,7 +141,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                 var pt = GetMatrixPointByIndex(dataPoint.Index);
                                 if (pt != null)
                                 {
-                                    pt.Z = Convert.ToDouble(dataPoint.Y);
+                                    pt.Z = dataPoint.Y;
                                     MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                     updatePoints.Add(pt);
                                 }
@@ -171,7 +171,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                 var pt = GetMatrixPointByIndex(dataPoint.Index);
                                 if (pt != null)
                                 {
-                                    pt.Z = Convert.ToDouble(dataPoint.Y);
+                                    pt.Z = dataPoint.Y;
                                     MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                     updatePoints.Add(pt);
                                 }
@@ -210,7 +210,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         var pt = GetMatrixPointByIndex(dataPoint.Index);
                                         if (pt != null)
                                         {
-                                            pt.Z = Convert.ToDouble(dataPoint.Y);
+                                            pt.Z = dataPoint.Y;
                                             MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                             updatePoints.Add(pt);
                                         }
@@ -246,7 +246,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         var pt = GetMatrixPointByIndex(dataPoint.Index);
                                         if (pt != null)
                                         {
-                                            pt.Z = Convert.ToDouble(dataPoint.Y);
+                                            pt.Z = dataPoint.Y;
                                             MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                             updatePoints.Add(pt);
                                         }
@@ -285,7 +285,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     var pt = GetMatrixPointByIndex(dataPoint.Index);
                                     if (pt != null)
                                     {
-                                        pt.Z = Convert.ToDouble(dataPoint.Y);
+                                        pt.Z = dataPoint.Y;
                                         MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                         updatePoints.Add(pt);
                                     }
@@ -319,7 +319,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         var pt = GetMatrixPointByIndex(dataPoint.Index);
                                         if (pt != null)
                                         {
-                                            pt.Z = Convert.ToDouble(dataPoint.Y);
+                                            pt.Z = dataPoint.Y;
                                             MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                             updatePoints.Add(pt);
                                         }
@@ -355,7 +355,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         var pt = GetMatrixPointByIndex(dataPoint.Index);
                                         if (pt != null)
                                         {
-                                            pt.Z = Convert.ToDouble(dataPoint.Y);
+                                            pt.Z = dataPoint.Y;
                                             MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                             updatePoints.Add(pt);
                                         }
@@ -393,7 +393,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     dataPoint.Y = (chart.Axes[1] as NumericYAxis).MinimumValue;
                                 }
                                 MatrixData[dataPoint.Index].Z = dataPoint.Y;
-                                UpdateSinglePoint(dataPoint.Index, Convert.ToDouble(dataPoint.Y));
+                                UpdateSinglePoint(dataPoint.Index, dataPoint.Y);
                                 updatePoints.Add(MatrixData[dataPoint.Index]);
                                 break;
                             }
@@ -420,7 +420,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     var pt = GetMatrixPointByIndex(dataPoint.Index);
                                     if (pt != null)
                                     {
-                                        pt.Z = Convert.ToDouble(dataPoint.Y);
+                                        pt.Z = dataPoint.Y;
                                         MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                         updatePoints.Add(pt);
                                     }
@@ -447,7 +447,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                 var pt = GetMatrixPointByIndex(dataPoint.Index);
                                 if (pt != null)
                                 {
-                                    pt.Z = Convert.ToDouble(dataPoint.Y);
+                                    pt.Z = dataPoint.Y;
                                     MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                     updatePoints.Add(pt);
                                 }
@@ -473,7 +473,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                 var pt = GetMatrixPointByIndex(dataPoint.Index);
                                 if (pt != null)
                                 {
-                                    pt.Z = Convert.ToDouble(dataPoint.Y);
+                                    pt.Z = dataPoint.Y;
                                     MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                     updatePoints.Add(pt);
                                 }
@@ -505,7 +505,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         var pt = GetMatrixPointByIndex(dataPoint.Index);
                                         if (pt != null)
                                         {
-                                            pt.Z = Convert.ToDouble(dataPoint.Y);
+                                            pt.Z = dataPoint.Y;
                                             MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                             updatePoints.Add(pt);
                                         }
@@ -539,7 +539,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         var pt = GetMatrixPointByIndex(dataPoint.Index);
                                         if (pt != null)
                                         {
-                                            pt.Z = Convert.ToDouble(dataPoint.Y);
+                                            pt.Z = dataPoint.Y;
                                             MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                             updatePoints.Add(pt);
                                         }
@@ -567,7 +567,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     var pt = GetMatrixPointByIndex(d.Index);
                                     if (pt != null)
                                     {
-                                        pt.Z = Convert.ToDouble(d.Y);
+                                        pt.Z = d.Y;
                                         MatrixData[d.Index].Z = d.Y;
                                         updatePoints.Add(pt);
                                     }
@@ -602,7 +602,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         var pt = GetMatrixPointByIndex(dataPoint.Index);
                                         if (pt != null)
                                         {
-                                            pt.Z = Convert.ToDouble(dataPoint.Y);
+                                            pt.Z = dataPoint.Y;
                                             MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                             updatePoints.Add(pt);
                                         }
@@ -638,7 +638,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                         var pt = GetMatrixPointByIndex(dataPoint.Index);
                                         if (pt != null)
                                         {
-                                            pt.Z = Convert.ToDouble(dataPoint.Y);
+                                            pt.Z = dataPoint.Y;
                                             MatrixData[dataPoint.Index].Z = dataPoint.Y;
                                             updatePoints.Add(pt);
                                         }

@@ -191,7 +191,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     // it. Converting first keeps the division in floating point.
                                     // MatrixSize must be at least 2, or the interval becomes
                                     // infinite or NaN.
-                                    matrixVisualGraphXAxis.Interval = Math.Round(Convert.ToDouble(MatrixDataViewModel.MaxY) / (MatrixDataViewModel.MatrixSize - 1), 2);
+                                    matrixVisualGraphXAxis.Interval = Math.Round(MatrixDataViewModel.MaxY / (MatrixDataViewModel.MatrixSize - 1), 2);
                                     matrixVisualGraphXAxis.Label = "{0:N1}";
                                 }
                                 else
@@ -200,7 +200,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     // converted separately, so positions and maximum are both in
                                     // converted units.
                                     matrixVisualGraphXAxis.MaximumValue = CalculationMethods.ToPSI(MatrixDataViewModel.MaxY + intervalOffset);
-                                    matrixVisualGraphXAxis.Interval = Math.Round(CalculationMethods.ToPSI(Convert.ToDouble(MatrixDataViewModel.MaxY) / (MatrixDataViewModel.MatrixSize - 1)), 2);
+                                    matrixVisualGraphXAxis.Interval = Math.Round(CalculationMethods.ToPSI(MatrixDataViewModel.MaxY / (MatrixDataViewModel.MatrixSize - 1)), 2);
                                     matrixVisualGraphXAxis.Label = "{0:N1}";
                                 }
                             }
@@ -210,13 +210,13 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                 {
                                     matrixVisualGraphXAxis.MaximumValue = MatrixDataViewModel.MaxX + intervalOffset;
 
-                                    matrixVisualGraphXAxis.Interval = Math.Round(Convert.ToDouble(MatrixDataViewModel.MaxX) / (MatrixDataViewModel.MatrixSize - 1), 2);
+                                    matrixVisualGraphXAxis.Interval = Math.Round(MatrixDataViewModel.MaxX / (MatrixDataViewModel.MatrixSize - 1), 2);
                                     matrixVisualGraphXAxis.Label = "{0:N1}";
                                 }
                                 else
                                 {
                                     matrixVisualGraphXAxis.MaximumValue = CalculationMethods.ToPSI(MatrixDataViewModel.MaxX + intervalOffset);
-                                    matrixVisualGraphXAxis.Interval = Math.Round(CalculationMethods.ToPSI(Convert.ToDouble(MatrixDataViewModel.MaxX) / (MatrixDataViewModel.MatrixSize - 1)), 2);
+                                    matrixVisualGraphXAxis.Interval = Math.Round(CalculationMethods.ToPSI(MatrixDataViewModel.MaxX / (MatrixDataViewModel.MatrixSize - 1)), 2);
                                     matrixVisualGraphXAxis.Label = "{0:N1}";
                                 }
                             }

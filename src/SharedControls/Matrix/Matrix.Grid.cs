@@ -267,7 +267,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                   // Rows run from MaxY at the top down to 0 at the bottom, in equal steps of
                   // MaxY/(MatrixSize-1), rounded to 2 places. With MaxY 100 and size 11 this gives
                   // 100, 90 … 0. It needs a MatrixSize of at least 2 for the step to be finite.
-                  double newRowHeader = Math.Round((Convert.ToDouble(Convert.ToDouble(MatrixDataViewModel.MaxY)) - (i * (Convert.ToDouble(Convert.ToDouble(MatrixDataViewModel.MaxY) / (MatrixDataViewModel.MatrixSize - 1))))), 2);
+                  double newRowHeader = Math.Round((MatrixDataViewModel.MaxY - (i * (MatrixDataViewModel.MaxY / (MatrixDataViewModel.MatrixSize - 1)))), 2);
                   gridData[i].RowHeader = newRowHeader.ToString("N2");
                 }
               }
@@ -275,7 +275,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
               {
                 for (int i = 0; i < MatrixDataViewModel.MatrixSize; i++)
                 {
-                  double newRowHeader = Math.Round((Convert.ToDouble(Convert.ToDouble(MatrixDataViewModel.MaxY)) - (i * (Convert.ToDouble(Convert.ToDouble(MatrixDataViewModel.MaxY) / (MatrixDataViewModel.MatrixSize - 1))))), 2);
+                  double newRowHeader = Math.Round((MatrixDataViewModel.MaxY - (i * (MatrixDataViewModel.MaxY / (MatrixDataViewModel.MatrixSize - 1)))), 2);
                   gridData[i].RowHeader = newRowHeader.ToString("N2");
                 }
               }
@@ -530,14 +530,14 @@ namespace TuningLibrary.BL.SharedControls.Matrix
         {
           if (MatrixDataViewModel.IsMetric)
           {
-            double value1 = Convert.ToDouble(MatrixDataViewModel.MaxX) / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
+            double value1 = MatrixDataViewModel.MaxX / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
             double roundedValue = Math.Round(value1, 2);
 
             label = roundedValue.ToString("N2");
           }
           else
           {
-            double value1 = Convert.ToDouble(MatrixDataViewModel.MaxX) / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
+            double value1 = MatrixDataViewModel.MaxX / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
             double roundedValue = Math.Round(value1, 2);
 
             label = roundedValue.ToString("N2");

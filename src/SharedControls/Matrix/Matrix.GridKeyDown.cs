@@ -58,9 +58,9 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     // tested before the step, so the last step can end slightly past it, for
                     // example 0.995 to 1.005. Repeated additions of 0.01 as a double also drift,
                     // so the top value is not exactly 1.00.
-                    if (matrixDataSurfaceChart.Scale < Convert.ToDouble(1.00))
+                    if (matrixDataSurfaceChart.Scale < 1.00)
                     {
-                        matrixDataSurfaceChart.Scale += Convert.ToDouble(0.01);
+                        matrixDataSurfaceChart.Scale += 0.01;
                     }
                     // Handled even at the limit, so the zoom key never reaches the grid. Zoom
                     // works in every table type and in real-time mode, since it is tested first.
@@ -71,9 +71,9 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                 {
                     // No further step is taken once Scale is 0.40 or less. Starting from 1.00, it
                     // takes about 60 presses to reach the lower bound.
-                    if (matrixDataSurfaceChart.Scale > Convert.ToDouble(0.40))
+                    if (matrixDataSurfaceChart.Scale > 0.40)
                     {
-                        matrixDataSurfaceChart.Scale -= Convert.ToDouble(0.01);
+                        matrixDataSurfaceChart.Scale -= 0.01;
                     }
                     e.Handled = true;
                     return;

@@ -356,7 +356,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
             {
                 cfm.SaveSettings(VisualModeConfigurationPropertyName, "Cube");
                 MatrixDataViewModel.VisualMode = "Cube";
-                matrixDataSurfaceChart.Scale = Convert.ToDouble(.55);
+                matrixDataSurfaceChart.Scale = .55;
                 cfm.SaveSettings(MatrixScalePropertyName, "0.55");
                 matrixOptionsButtonCubeModeMenuImage.Source = new BitmapImage(new Uri("pack://application:,,,/TuningLibrary.BL;component/Resources/Check16x16.png"));
                 matrixOptionsButtonHiddenModeMenuImage.Source = null;

@@ -353,13 +353,13 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         {
                             // Raw TPS 0..255 is shown as a percentage. For example, 128 / 2.55 =
                             // 50.2, which rounds to 50.
-                            this.graphRealtimeOverLay.Value = Convert.ToInt32(Math.Round(Convert.ToDouble(mapTPSValue) / Convert.ToDouble(2.55)));
+                            this.graphRealtimeOverLay.Value = Convert.ToInt32(Math.Round(Convert.ToDouble(mapTPSValue) / 2.55));
                         }
                         else
                         {
                             // Raw MAP is scaled to 0..MaxY and rounded to 2 decimals. For example,
                             // 128 with MaxY 250 gives 125.49.
-                            double mapkpa = Convert.ToDouble(Math.Round((Convert.ToDouble(mapTPSValue) / 255) * MatrixDataViewModel.MaxY, 2));
+                            double mapkpa = Math.Round((Convert.ToDouble(mapTPSValue) / 255) * MatrixDataViewModel.MaxY, 2);
                             if (MatrixDataViewModel.IsMetric)
                             {
                                 this.graphRealtimeOverLay.Value = mapkpa;
@@ -378,11 +378,11 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         // Same conversion as the tune graph, applied to the visual-mode graph.
                         if (MatrixDataViewModel.IsTpsMatrix)
                         {
-                            this.graphVisualRealtimeOverLay.Value = Convert.ToInt32(Math.Round(Convert.ToDouble(mapTPSValue) / Convert.ToDouble(2.55)));
+                            this.graphVisualRealtimeOverLay.Value = Convert.ToInt32(Math.Round(Convert.ToDouble(mapTPSValue) / 2.55));
                         }
                         else
                         {
-                            double mapkpa = Convert.ToDouble(Math.Round((Convert.ToDouble(mapTPSValue) / 255) * MatrixDataViewModel.MaxY, 2));
+                            double mapkpa = Math.Round((Convert.ToDouble(mapTPSValue) / 255) * MatrixDataViewModel.MaxY, 2);
                             if (MatrixDataViewModel.IsMetric)
                             {
                                 this.graphVisualRealtimeOverLay.Value = mapkpa;

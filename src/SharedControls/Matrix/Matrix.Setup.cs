@@ -491,7 +491,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         MatrixData.Add(new DataPoint3D(
                             headerCount2, 
                             headerCount,
-                            (Convert.ToDouble(p / Convert.ToDouble(MatrixDataViewModel.MultiplyDivide)  )),index));
+                            p / Convert.ToDouble(MatrixDataViewModel.MultiplyDivide),index));
                         headerCount--;
                         if (headerCount < 0)
                         {
@@ -508,7 +508,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         MatrixData.Add(new DataPoint3D(
                             headerCount2,
                             headerCount,
-                            (Convert.ToDouble(p / Convert.ToDouble(MatrixDataViewModel.MultiplyDivide)  )),index));
+                            p / Convert.ToDouble(MatrixDataViewModel.MultiplyDivide),index));
                         headerCount2++;
                         if (headerCount2 > MatrixDataViewModel.MatrixSize)
                         {

@@ -31,13 +31,13 @@ namespace TuningLibrary.BL.SharedControls.Matrix
         {
             try
             {
-                double surfaceChartScale = Convert.ToDouble(matrixDataSurfaceChart.Scale);
+                double surfaceChartScale = matrixDataSurfaceChart.Scale;
 
-                if (surfaceChartScale < Convert.ToDouble(0.4))
+                if (surfaceChartScale < 0.4)
                 {
                     // The 0.4 floor is written back to the chart and saved as "0.40". Marking the
                     // event handled stops it from routing any further.
-                    matrixDataSurfaceChart.Scale = Convert.ToDouble(.4);
+                    matrixDataSurfaceChart.Scale = .4;
                     TuningLibrary.BL.Methods.ConfigurationMethods.SaveSettings(MatrixScalePropertyName, "0.40");
                     e.Handled = true;
                     return;
@@ -60,7 +60,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
         {
             try
             {
-                double surfaceChartScale = Convert.ToDouble(matrixDataSurfaceChart.Scale);
+                double surfaceChartScale = matrixDataSurfaceChart.Scale;
 
                 if (surfaceChartScale > 0)
                 {
