@@ -230,23 +230,23 @@ namespace TuningLibrary.BL.Entities.MatrixData
 
             // Only lower bounds are applied, so each corner is the first match in DataPoints
             // order.
-            var p1 = DataPoints.FirstOrDefault(p => p.X <= useX && p.X >= minX && p.Y <= useY && p.Y >= minY);
-            var p2 = DataPoints.FirstOrDefault(p => p.X >= useX && p.X >= minX && p.Y <= useY && p.Y >= minY);
-            var p3 = DataPoints.FirstOrDefault(p => p.X <= useX && p.X >= minX && p.Y >= useY && p.Y >= minY);
-            var p4 = DataPoints.FirstOrDefault(p => p.X >= useX && p.X >= minX && p.Y >= useY && p.Y >= minY);
+            var lowerLeft = DataPoints.FirstOrDefault(p => p.X <= useX && p.X >= minX && p.Y <= useY && p.Y >= minY);
+            var lowerRight = DataPoints.FirstOrDefault(p => p.X >= useX && p.X >= minX && p.Y <= useY && p.Y >= minY);
+            var upperLeft = DataPoints.FirstOrDefault(p => p.X <= useX && p.X >= minX && p.Y >= useY && p.Y >= minY);
+            var upperRight = DataPoints.FirstOrDefault(p => p.X >= useX && p.X >= minX && p.Y >= useY && p.Y >= minY);
 
-            if (p1 != null && p2 != null && p3 != null && p4 != null)
+            if (lowerLeft != null && lowerRight != null && upperLeft != null && upperRight != null)
             {
                 bool left = true;
                 bool top = false;
 
                 // A point exactly on the midpoint resolves to the left corner or the lower corner.
-                if (useX > (((p2.X - p1.X) / 2) + p1.X))
+                if (useX > (((lowerRight.X - lowerLeft.X) / 2) + lowerLeft.X))
                 {
                     left = false;
                 }
 
-                if (useY > (((p3.Y - p1.Y) / 2) + p1.Y))
+                if (useY > (((upperLeft.Y - lowerLeft.Y) / 2) + lowerLeft.Y))
                 {
                     top = true;
                 }
@@ -254,19 +254,19 @@ namespace TuningLibrary.BL.Entities.MatrixData
 
                 if (left && top)
                 {
-                    return p3;
+                    return upperLeft;
                 }
                 else if (left && !top)
                 {
-                    return p1;
+                    return lowerLeft;
                 }
                 else if (!left && top)
                 {
-                    return p4;
+                    return upperRight;
                 }
                 else if (!left && !top)
                 {
-                    return p2;
+                    return lowerRight;
                 }
                 else return null;
             }

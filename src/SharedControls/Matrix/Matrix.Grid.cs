@@ -518,8 +518,8 @@ namespace TuningLibrary.BL.SharedControls.Matrix
           // Throttle columns run from 0 up to MaxX in MatrixSize-1 equal steps. With MaxX 100 and
           // size 11 they read 0.0, 10.0 … 100.0. Labels are still computed for the collapsed
           // columns above MatrixSize.
-          double value1 = MatrixDataViewModel.MaxX / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
-          double roundedValue = Math.Round(value1, 1);
+          double columnValue = MatrixDataViewModel.MaxX / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
+          double roundedValue = Math.Round(columnValue, 1);
 
           label = roundedValue.ToString("N1");
 
@@ -530,15 +530,15 @@ namespace TuningLibrary.BL.SharedControls.Matrix
         {
           if (MatrixDataViewModel.IsMetric)
           {
-            double value1 = MatrixDataViewModel.MaxX / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
-            double roundedValue = Math.Round(value1, 2);
+            double columnValue = MatrixDataViewModel.MaxX / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
+            double roundedValue = Math.Round(columnValue, 2);
 
             label = roundedValue.ToString("N2");
           }
           else
           {
-            double value1 = MatrixDataViewModel.MaxX / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
-            double roundedValue = Math.Round(value1, 2);
+            double columnValue = MatrixDataViewModel.MaxX / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
+            double roundedValue = Math.Round(columnValue, 2);
 
             label = roundedValue.ToString("N2");
           }

@@ -524,12 +524,12 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     // The block bounds are taken from the minimum and maximum indexes, so any
                     // cells between them are treated as part of the block even if they were not
                     // selected.
-                    int fistCol = fieldIndexes.Min();
+                    int firstCol = fieldIndexes.Min();
                     int lastCol = fieldIndexes.Max();
                     int firstRow = recordIndexes.Min();
                     int lastRow = recordIndexes.Max();
                     // Every cell within the bounds, selected or not; the passes below rewrite them all.
-                    IEnumerable<Cell> blockCells = matrixGrid.Records.Cast<DataRecord>().SelectMany(r => r.Cells).Where(c => c.Field.Index >= fistCol && c.Field.Index <= lastCol && c.Record.Index >= firstRow && c.Record.Index <= lastRow);
+                    IEnumerable<Cell> blockCells = matrixGrid.Records.Cast<DataRecord>().SelectMany(r => r.Cells).Where(c => c.Field.Index >= firstCol && c.Field.Index <= lastCol && c.Record.Index >= firstRow && c.Record.Index <= lastRow);
                     /// check if the matrix we are interpolating can actually be interpolated
                     /// if the first and last rows are at least one row apart
                     if (lastRow - firstRow > 0)
@@ -543,8 +543,8 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         double point = 0;
                         DataPoint3D firstPoint = null;
                         DataPoint3D lastPoint = null;
-                        firstPoint = GetMatrixPoint(fistCol, firstRow);
-                        lastPoint = GetMatrixPoint(fistCol, lastRow);
+                        firstPoint = GetMatrixPoint(firstCol, firstRow);
+                        lastPoint = GetMatrixPoint(firstCol, lastRow);
                         point = firstPoint.Z;
                         if (firstPoint.Z > lastPoint.Z)
                         {
@@ -562,7 +562,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                 // being enumerated by ascending Record.Index. The end rows keep
                                 // their values and only the rows strictly between them are
                                 // written.
-                                if (cell.Record.Index < lastRow && cell.Record.Index > firstRow && cell.Field.Index == fistCol)
+                                if (cell.Record.Index < lastRow && cell.Record.Index > firstRow && cell.Field.Index == firstCol)
                                 {
                                     if (firstPoint.Z != lastPoint.Z)
                                     {
@@ -656,25 +656,25 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                         {
                             if (record.Cells.Record.Index <= lastRow && record.Cells.Record.Index >= firstRow)
                             {
-                                horizontalFirstPoint = GetMatrixPoint(fistCol, record.Cells.Record.Index);
+                                horizontalFirstPoint = GetMatrixPoint(firstCol, record.Cells.Record.Index);
                                 horizontalLastPoint = GetMatrixPoint(lastCol, record.Cells.Record.Index);
                                 point = horizontalFirstPoint.Z;
                                 if (horizontalFirstPoint.Z > horizontalLastPoint.Z)
                                 {
                                     // This pass interpolates across each row from firstRow to
                                     // lastRow inclusive, using the same formula over lastCol -
-                                    // fistCol. For example, 8 at the left and 2 at the right over
+                                    // firstCol. For example, 8 at the left and 2 at the right over
                                     // three columns gives steps of 2, so the middle columns get 6
                                     // and 4.
-                                    gradiant = Convert.ToDouble((horizontalFirstPoint.Z - horizontalLastPoint.Z) / (lastCol - fistCol));
+                                    gradiant = Convert.ToDouble((horizontalFirstPoint.Z - horizontalLastPoint.Z) / (lastCol - firstCol));
                                 }
                                 else
                                 {
-                                    gradiant = -Convert.ToDouble((horizontalLastPoint.Z - horizontalFirstPoint.Z) / (lastCol - fistCol));
+                                    gradiant = -Convert.ToDouble((horizontalLastPoint.Z - horizontalFirstPoint.Z) / (lastCol - firstCol));
                                 }
                                 foreach (Cell cell in record.Cells)
                                 {
-                                    if (cell.Field.Index > fistCol && cell.Field.Index < lastCol)
+                                    if (cell.Field.Index > firstCol && cell.Field.Index < lastCol)
                                     {
                                         if (horizontalFirstPoint.Z != horizontalLastPoint.Z)
                                         {

@@ -480,8 +480,8 @@ namespace TuningLibrary.BL.SharedControls.Matrix
             try
             {
                 MatrixData = new List<DataPoint3D>();
-                int headerCount = MatrixDataViewModel.MatrixSize - 1;
-                int headerCount2 = 1;
+                int row = MatrixDataViewModel.MatrixSize - 1;
+                int column = 1;
                 int index = 0;
 
                 if (MatrixDataViewModel.MatrixMode == 0)
@@ -489,14 +489,14 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     foreach (byte p in matrixBytes)
                     {
                         MatrixData.Add(new DataPoint3D(
-                            headerCount2, 
-                            headerCount,
+                            column, 
+                            row,
                             p / Convert.ToDouble(MatrixDataViewModel.MultiplyDivide),index));
-                        headerCount--;
-                        if (headerCount < 0)
+                        row--;
+                        if (row < 0)
                         {
-                            headerCount = MatrixDataViewModel.MatrixSize - 1;
-                            headerCount2++;
+                            row = MatrixDataViewModel.MatrixSize - 1;
+                            column++;
                         }
                         index++;
                     }
@@ -506,14 +506,14 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     foreach (byte p in matrixBytes)
                     {
                         MatrixData.Add(new DataPoint3D(
-                            headerCount2,
-                            headerCount,
+                            column,
+                            row,
                             p / Convert.ToDouble(MatrixDataViewModel.MultiplyDivide),index));
-                        headerCount2++;
-                        if (headerCount2 > MatrixDataViewModel.MatrixSize)
+                        column++;
+                        if (column > MatrixDataViewModel.MatrixSize)
                         {
-                            headerCount2 = 1;
-                            headerCount--;
+                            column = 1;
+                            row--;
                         }
                         index++;
                     }
