@@ -170,7 +170,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
 
                         double intervalOffset = 0;
 
-                        if (MatrixDataViewModel.MatrixSize == 8)
+                        if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
                         {
                             // Eight-line tables get a small margin on the right. For example, MaxX
                             // 100 gives an interval of 14.29, so the last point lands at 7 × 14.29

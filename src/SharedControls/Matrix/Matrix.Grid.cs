@@ -403,7 +403,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
             // Determine the value of the row headers
             int Y;
             // Account for 8x8 default create templates skip x16 values b/c the are the same
-            if (MatrixDataViewModel.MatrixSize == 8)
+            if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
             {
               // For 8x8 maps each row steps by twice MatrixRPMResolution, matching the 8x8 column
               // labels. With resolution 500 the rows read 7000, 6000 … 0, so the top row is
@@ -417,7 +417,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
 
             for (int i = 0; i < MatrixDataViewModel.MatrixSize; i++)
             {
-              if (MatrixDataViewModel.MatrixSize == 8)
+              if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
               { gridData[i].RowHeader = (Y - (MatrixDataViewModel.MatrixRPMResolution * 2) - (i * MatrixDataViewModel.MatrixRPMResolution * 2)).ToString(); }
               else
               {
@@ -483,7 +483,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
       // RPM Header
       if (MatrixDataViewModel.MatrixMode == 0)
       {
-        if (MatrixDataViewModel.MatrixSize == 8)
+        if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
         {
           // 8x8 columns step by twice the resolution so they line up with the 8x8 row headers.
           // With resolution 500 they read 0, 1000 … 7000.

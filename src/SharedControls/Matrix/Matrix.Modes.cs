@@ -129,7 +129,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     graphFocusLineComboBoxLine16.Visibility = Visibility.Visible;
                     // All 16 focus line options are shown first, then those beyond the matrix size
                     // are hidden. Sizes other than 8 and 9 keep all 16.
-                    if (MatrixDataViewModel.MatrixSize == 8)
+                    if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
                     {                        
                         graphFocusLineComboBoxLine9.Visibility = Visibility.Collapsed;
                         graphFocusLineComboBoxLine10.Visibility = Visibility.Collapsed;

@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using TuningLibrary.BL.Entities;
 using TuningLibrary.BL.Entities.ChartData;
+using TuningLibrary.BL.Entities.MatrixData;
 using TuningLibrary.BL.Factories.Tuning;
 using TuningLibrary.BL.Methods;
 using TuningLibrary.BL.ViewModels;
@@ -65,7 +66,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
 
                             //Set Chart X-Axis
                             MatrixDataViewModel.ChartIntervalXAxis = 1;
-                            if (MatrixDataViewModel.MatrixSize == 8)
+                            if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
                             {
                                 // Size 8 uses twice the RPM step per column. For example, with
                                 // MatrixRPMResolution 500 the step is 10, so colIndex 3 gives
@@ -124,7 +125,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                 else if (mapTPSValue >= 231 && mapTPSValue <= 247) { MatrixDataViewModel.ChartMinYAxis = 230; yValue = 238; MatrixDataViewModel.ChartMaxYAxis = 247; }
                                 else if (mapTPSValue >= 248 && mapTPSValue <= 264) { MatrixDataViewModel.ChartMinYAxis = 247; yValue = 255; MatrixDataViewModel.ChartMaxYAxis = 264; }
                             }
-                            else if (MatrixDataViewModel.MatrixSize == 8)
+                            else if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
                             {
                                 // Bands are 34 wide and centred on multiples of 34. For example,
                                 // 60 gives yValue 68 and an axis of 51..85. Values above 255 match
@@ -246,7 +247,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                 else if (mapTPSValue >= 231 && mapTPSValue <= 247) { MatrixDataViewModel.ChartMinXAxis = 230; xValue = 238; MatrixDataViewModel.ChartMaxXAxis = 247; }
                                 else if (mapTPSValue >= 248 && mapTPSValue <= 264) { MatrixDataViewModel.ChartMinXAxis = 247; xValue = 255; MatrixDataViewModel.ChartMaxXAxis = 264; }
                             }
-                            else if (MatrixDataViewModel.MatrixSize == 8)
+                            else if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
                             {
                                 // Same 34-wide bands as the size 8 VE Y table, applied to X.
                                 // Values above 255 leave xValue unchanged.
@@ -296,7 +297,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                             //Set Chart Y-Axis
                             yValue = rowIndex * (MatrixDataViewModel.MatrixRPMResolution / 100);
                             MatrixDataViewModel.ChartIntervalYAxis = 1;
-                            if (MatrixDataViewModel.MatrixSize == 8)
+                            if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
                             {
                                 // Same step and window as the VE X axis, but driven by the raw
                                 // rowIndex. For example, with size 8 and resolution 500, rowIndex

@@ -341,7 +341,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                 // 7500.
                 if (MatrixDataViewModel.MatrixMode == 0)
                 {
-                    if (MatrixDataViewModel.MatrixSize == 8)
+                    if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
                     {
                         MatrixDataViewModel.XAxisInterval = MatrixDataViewModel.MatrixRPMResolution * 2;
                         MatrixDataViewModel.MaxX = MatrixDataViewModel.MatrixRPMResolution * 2 * (MatrixDataViewModel.MatrixSize - 1);
@@ -390,7 +390,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                 }
                 else
                 {
-                    if (MatrixDataViewModel.MatrixSize == 8)
+                    if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
                     {
                         MatrixDataViewModel.YAxisInterval = MatrixDataViewModel.MatrixRPMResolution * 2;
                     }
@@ -417,7 +417,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
 
                     MatrixDataViewModel.XAxisInterval = MatrixDataViewModel.MaxX / MatrixDataViewModel.MatrixSize;
 
-                    if (MatrixDataViewModel.MatrixSize == 8)
+                    if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
                     {
                         MatrixDataViewModel.MaxY = MatrixDataViewModel.MatrixRPMResolution * 2 * (MatrixDataViewModel.MatrixSize - 1);
                     }
