@@ -226,7 +226,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                                     // built from the grid's selected cells, not the active cell.
                                     // So the clicked cell must be in the selection before
                                     // SetSelectedCubeItems runs.
-                                    if (MatrixDataViewModel.TuningMatrixIndex == (int)TuningMatrixTypeEnum.Injectorstartup == true || MatrixDataViewModel.TuningMatrixIndex == (int)TuningMatrixTypeEnum.Injectorswarmup == true)
+                                    if (MatrixDataViewModel.TuningMatrixIndex == (int)TuningMatrixTypeEnum.Injectorstartup || MatrixDataViewModel.TuningMatrixIndex == (int)TuningMatrixTypeEnum.Injectorswarmup)
                                     {
                                         matrixGrid.SelectedItems.Cells.Add(matrixGrid.ActiveCell);
                                     }
