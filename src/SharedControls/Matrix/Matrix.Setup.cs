@@ -341,7 +341,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                 // 7500.
                 if (MatrixDataViewModel.MatrixMode == 0)
                 {
-                    if (MatrixDataViewModel.MatrixSize == 8)
+                    if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
                     {
                         MatrixDataViewModel.XAxisInterval = MatrixDataViewModel.MatrixRPMResolution * 2;
                         MatrixDataViewModel.MaxX = MatrixDataViewModel.MatrixRPMResolution * 2 * (MatrixDataViewModel.MatrixSize - 1);
@@ -390,7 +390,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                 }
                 else
                 {
-                    if (MatrixDataViewModel.MatrixSize == 8)
+                    if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
                     {
                         MatrixDataViewModel.YAxisInterval = MatrixDataViewModel.MatrixRPMResolution * 2;
                     }
@@ -417,7 +417,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
 
                     MatrixDataViewModel.XAxisInterval = MatrixDataViewModel.MaxX / MatrixDataViewModel.MatrixSize;
 
-                    if (MatrixDataViewModel.MatrixSize == 8)
+                    if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
                     {
                         MatrixDataViewModel.MaxY = MatrixDataViewModel.MatrixRPMResolution * 2 * (MatrixDataViewModel.MatrixSize - 1);
                     }
@@ -480,8 +480,8 @@ namespace TuningLibrary.BL.SharedControls.Matrix
             try
             {
                 MatrixData = new List<DataPoint3D>();
-                int headerCount = MatrixDataViewModel.MatrixSize - 1;
-                int headerCount2 = 1;
+                int row = MatrixDataViewModel.MatrixSize - 1;
+                int column = 1;
                 int index = 0;
 
                 if (MatrixDataViewModel.MatrixMode == 0)
@@ -489,14 +489,14 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     foreach (byte p in matrixBytes)
                     {
                         MatrixData.Add(new DataPoint3D(
-                            headerCount2, 
-                            headerCount,
-                            (Convert.ToDouble(p / Convert.ToDouble(MatrixDataViewModel.MultiplyDivide)  )),index));
-                        headerCount--;
-                        if (headerCount < 0)
+                            column, 
+                            row,
+                            p / Convert.ToDouble(MatrixDataViewModel.MultiplyDivide),index));
+                        row--;
+                        if (row < 0)
                         {
-                            headerCount = MatrixDataViewModel.MatrixSize - 1;
-                            headerCount2++;
+                            row = MatrixDataViewModel.MatrixSize - 1;
+                            column++;
                         }
                         index++;
                     }
@@ -506,14 +506,14 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                     foreach (byte p in matrixBytes)
                     {
                         MatrixData.Add(new DataPoint3D(
-                            headerCount2,
-                            headerCount,
-                            (Convert.ToDouble(p / Convert.ToDouble(MatrixDataViewModel.MultiplyDivide)  )),index));
-                        headerCount2++;
-                        if (headerCount2 > MatrixDataViewModel.MatrixSize)
+                            column,
+                            row,
+                            p / Convert.ToDouble(MatrixDataViewModel.MultiplyDivide),index));
+                        column++;
+                        if (column > MatrixDataViewModel.MatrixSize)
                         {
-                            headerCount2 = 1;
-                            headerCount--;
+                            column = 1;
+                            row--;
                         }
                         index++;
                     }

@@ -267,7 +267,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
                   // Rows run from MaxY at the top down to 0 at the bottom, in equal steps of
                   // MaxY/(MatrixSize-1), rounded to 2 places. With MaxY 100 and size 11 this gives
                   // 100, 90 … 0. It needs a MatrixSize of at least 2 for the step to be finite.
-                  double newRowHeader = Math.Round((Convert.ToDouble(Convert.ToDouble(MatrixDataViewModel.MaxY)) - (i * (Convert.ToDouble(Convert.ToDouble(MatrixDataViewModel.MaxY) / (MatrixDataViewModel.MatrixSize - 1))))), 2);
+                  double newRowHeader = Math.Round((MatrixDataViewModel.MaxY - (i * (MatrixDataViewModel.MaxY / (MatrixDataViewModel.MatrixSize - 1)))), 2);
                   gridData[i].RowHeader = newRowHeader.ToString("N2");
                 }
               }
@@ -275,7 +275,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
               {
                 for (int i = 0; i < MatrixDataViewModel.MatrixSize; i++)
                 {
-                  double newRowHeader = Math.Round((Convert.ToDouble(Convert.ToDouble(MatrixDataViewModel.MaxY)) - (i * (Convert.ToDouble(Convert.ToDouble(MatrixDataViewModel.MaxY) / (MatrixDataViewModel.MatrixSize - 1))))), 2);
+                  double newRowHeader = Math.Round((MatrixDataViewModel.MaxY - (i * (MatrixDataViewModel.MaxY / (MatrixDataViewModel.MatrixSize - 1)))), 2);
                   gridData[i].RowHeader = newRowHeader.ToString("N2");
                 }
               }
@@ -403,7 +403,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
             // Determine the value of the row headers
             int Y;
             // Account for 8x8 default create templates skip x16 values b/c the are the same
-            if (MatrixDataViewModel.MatrixSize == 8)
+            if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
             {
               // For 8x8 maps each row steps by twice MatrixRPMResolution, matching the 8x8 column
               // labels. With resolution 500 the rows read 7000, 6000 … 0, so the top row is
@@ -417,7 +417,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
 
             for (int i = 0; i < MatrixDataViewModel.MatrixSize; i++)
             {
-              if (MatrixDataViewModel.MatrixSize == 8)
+              if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
               { gridData[i].RowHeader = (Y - (MatrixDataViewModel.MatrixRPMResolution * 2) - (i * MatrixDataViewModel.MatrixRPMResolution * 2)).ToString(); }
               else
               {
@@ -483,7 +483,7 @@ namespace TuningLibrary.BL.SharedControls.Matrix
       // RPM Header
       if (MatrixDataViewModel.MatrixMode == 0)
       {
-        if (MatrixDataViewModel.MatrixSize == 8)
+        if (MatrixDataViewModel.MatrixSize == (int)MatrixSizeTypeEnum.EightByEight)
         {
           // 8x8 columns step by twice the resolution so they line up with the 8x8 row headers.
           // With resolution 500 they read 0, 1000 … 7000.
@@ -518,8 +518,8 @@ namespace TuningLibrary.BL.SharedControls.Matrix
           // Throttle columns run from 0 up to MaxX in MatrixSize-1 equal steps. With MaxX 100 and
           // size 11 they read 0.0, 10.0 … 100.0. Labels are still computed for the collapsed
           // columns above MatrixSize.
-          double value1 = MatrixDataViewModel.MaxX / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
-          double roundedValue = Math.Round(value1, 1);
+          double columnValue = MatrixDataViewModel.MaxX / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
+          double roundedValue = Math.Round(columnValue, 1);
 
           label = roundedValue.ToString("N1");
 
@@ -530,15 +530,15 @@ namespace TuningLibrary.BL.SharedControls.Matrix
         {
           if (MatrixDataViewModel.IsMetric)
           {
-            double value1 = Convert.ToDouble(MatrixDataViewModel.MaxX) / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
-            double roundedValue = Math.Round(value1, 2);
+            double columnValue = MatrixDataViewModel.MaxX / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
+            double roundedValue = Math.Round(columnValue, 2);
 
             label = roundedValue.ToString("N2");
           }
           else
           {
-            double value1 = Convert.ToDouble(MatrixDataViewModel.MaxX) / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
-            double roundedValue = Math.Round(value1, 2);
+            double columnValue = MatrixDataViewModel.MaxX / Convert.ToDouble(MatrixDataViewModel.MatrixSize - 1) * (i - 1);
+            double roundedValue = Math.Round(columnValue, 2);
 
             label = roundedValue.ToString("N2");
           }
