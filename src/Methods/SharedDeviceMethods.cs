@@ -128,7 +128,7 @@ namespace TuningLibrary.BL.Methods
 
         public static byte[] CreateProductByteArray(Product product)
         {
-            byte[] newData = new byte[ConnectionFactory.ProductTableLength];
+            byte[] newData = new byte[49];
 
             newData[0] = Convert.ToByte(product.HardwareReleaseLowID);
             newData[1] = Convert.ToByte(product.HardwareReleaseHighID);
