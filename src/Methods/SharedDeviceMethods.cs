@@ -511,7 +511,8 @@ namespace TuningLibrary.BL.Methods
                 {
                     if (httpResponse.StatusCode == HttpStatusCode.OK)
                     {
-                        using (StreamReader sr = new StreamReader(httpResponse.GetResponseStream(), Encoding.Default))
+                        var encoding = Encoding.Default;
+                        using (StreamReader sr = new StreamReader(httpResponse.GetResponseStream(), encoding))
                         {
                             deviceDetails = JsonConvert.DeserializeObject<Device>(sr.ReadToEnd());
                         }
